@@ -1,0 +1,99 @@
+namespace EltaTo.Core
+{
+	using System;
+	using System.Collections.Generic;
+	using Newtonsoft.Json;
+	using Newtonsoft.Json.Converters;
+	using System.Net.Http;
+
+	/// <summary>
+	/// Downloads standings, fixtures, counter and details for one team, exposed as a single shared
+	/// instance.
+	/// </summary>
+	public class TeamInfoRequest
+	{
+
+		private static readonly TeamInfoRequest _instance = new TeamInfoRequest ();
+
+		public static TeamInfoRequest Instance {
+			get { return _instance; }
+		}
+
+		/// <summary>
+		/// Busy flag set and cleared around the download, so overlapping calls return an empty
+		/// result instead of waiting.
+		/// </summary>
+		private volatile bool _isDownloadingTeamInfo;
+
+		/// <summary>
+		/// Blocks the calling thread on .Result despite its name.
+		/// </summary>
+		public TeamResult GetTeamInfoAsync (int ComunidadParam, int TeamParam)
+		{
+
+			TeamResult result = new TeamResult ();
+			result.Success = false;
+			result.clasificacion = null;
+			result.calendario = null;
+			result.contador = 0;
+
+			// Si no está descargando ya la info, empieza
+			if (!this._isDownloadingTeamInfo) {
+				_isDownloadingTeamInfo = true;
+
+				string url = EltaTo.Core.EltaToApiUrls.TeamInfo + "?pr=" + ComunidadParam + "&equipo=" + TeamParam;
+
+				HttpResponseMessage response;
+
+				HttpClient cli = new HttpClient ();
+
+				try {
+
+					response = cli.GetAsync (url).Result;
+
+					response.EnsureSuccessStatusCode ();
+
+					if (response.IsSuccessStatusCode) {
+						string temp = response.Content.ReadAsStringAsync ().Result;
+
+						if (temp != null) {
+
+							// Set before deserializing; unlike the category request, the catch
+							// here leaves Success true if parsing throws.
+							result.Success = true;
+
+							AllTeamInfo teamResult =
+								JsonConvert.DeserializeObject<AllTeamInfo> (temp, 
+								new JsonConverter[] { new IsoDateTimeConverter { DateTimeFormat = "dd-MM-yyyy" }});
+
+							result.clasificacion = teamResult.Clasificacion;
+							result.calendario = teamResult.Calendario;
+							result.contador = teamResult.Contador;
+							result.teamInfo = teamResult.TeamInfo;
+						}
+					}
+					_isDownloadingTeamInfo = false;
+				} catch (Exception) {
+					_isDownloadingTeamInfo = false;
+				}
+			}
+
+			return result;
+		}
+
+		#region Response objects
+
+		public struct TeamResult
+		{
+			public bool Success;
+			public TeamInfo teamInfo;
+			public List<Clasificacion> clasificacion;
+			public List<Match> calendario;
+			public int contador;
+
+		}
+
+		#endregion
+
+	}
+}
