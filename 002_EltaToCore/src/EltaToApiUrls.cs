@@ -17,7 +17,7 @@ namespace EltaTo.Core
         {
         }
 
-        public static readonly string URLBase = "http://www.football-app.example/";
+        public static readonly string URLBase = System.Environment.GetEnvironmentVariable("ELTATO_URLBASE") ?? "http://www.football-app.example/";
         public static readonly string CategoryList = URLBase+"appGetCategories.php";
 		public static readonly string ClubList = URLBase+"appGetClubs.php";
         /// <summary>
