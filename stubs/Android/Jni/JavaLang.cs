@@ -1,0 +1,39 @@
+// Stands in for Mono.Android's Java.Lang.Long, Integer, Boolean and Throwable. A Long, Integer or Boolean made here is a
+// boxed value on the Java side of the JNIEnv stand-in; a Throwable made here is its own Java-side object.
+using System;
+using Android.Runtime;
+
+namespace Java.Lang
+{
+	public sealed class Long : Object
+	{
+		public Long (long value) : base (JNIEnv.NewRef (value), JniHandleOwnership.TransferLocalRef) { }
+		internal Long (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
+	}
+
+	public sealed class Integer : Object
+	{
+		public Integer (int value) : base (JNIEnv.NewRef (value), JniHandleOwnership.TransferLocalRef) { }
+		internal Integer (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
+	}
+
+	public sealed class Boolean : Object
+	{
+		public Boolean (bool value) : base (JNIEnv.NewRef (value), JniHandleOwnership.TransferLocalRef) { }
+		internal Boolean (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
+	}
+
+	public class Throwable : Exception, IJavaObject
+	{
+		IntPtr handle;
+
+		public Throwable (string message) : base (message) { }
+
+		public Throwable (IntPtr handle, JniHandleOwnership transfer) : base ((JNIEnv.Deref (handle) as Exception)?.Message)
+		{
+			this.handle = JNIEnv.Adopt (this, handle, transfer);
+		}
+
+		public IntPtr Handle => handle != IntPtr.Zero ? handle : (handle = JNIEnv.NewPeer (this));
+	}
+}
