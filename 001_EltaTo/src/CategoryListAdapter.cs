@@ -7,6 +7,7 @@ using Android.Views.Animations;
 using Android.Views;
 using Android.Widget;
 using EltaTo.Core;
+using EltaTo.Droid;
 
 namespace EltaTo
 {

@@ -3,6 +3,7 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using EltaTo.Core;
+using EltaTo.Droid;
 
 namespace EltaTo
 {

@@ -6,6 +6,7 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 using Android.Views;
+using EltaTo.Droid;
 
 namespace EltaTo
 {

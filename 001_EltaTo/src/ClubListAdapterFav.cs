@@ -5,6 +5,7 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using EltaTo.Core;
+using EltaTo.Droid;
 
 namespace EltaTo
 {

@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using EltaTo.Core;
+using EltaTo.Droid;
 
 namespace EltaTo
 {

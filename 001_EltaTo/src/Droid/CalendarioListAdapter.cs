@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Content;
 using Android.Graphics;
 using EltaTo.Core;
+using EltaTo.Core.Helpers;
 using Java.Lang;
 using Java.Util;
 

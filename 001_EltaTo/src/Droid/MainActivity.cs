@@ -247,7 +247,7 @@ namespace EltaTo.Droid
         /// </summary>
         void SelectItem(int position)
         {
-            Fragment fragment = null;
+            Android.App.Fragment fragment = null;
 
             if (position != currentFragmentPos){
 
