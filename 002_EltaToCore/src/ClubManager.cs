@@ -93,7 +93,7 @@ namespace EltaTo.Core
             var clubList = ClubManager.Instance.NewClubList;
             if(clubList == null || clubList.Count==0)
             {
-                clubList = ClubListRequest.Instance.GetClubList(ComunidadesManager.Instance.CurrentComunidad.ComunidadPr);
+                clubList = currentClubList = ClubListRequest.Instance.GetClubList(ComunidadesManager.Instance.CurrentComunidad.ComunidadPr);
                 // If the download returned null, RestoreClubs does nothing and the caller gets
                 // null.
                 Task.Factory.StartNew(() => RestoreClubs(clubList, ComunidadesManager.Instance.CurrentComunidad.ComunidadPr));

@@ -79,6 +79,7 @@ namespace EltaTo.Droid
 			{						
 				// This is reached only when every check above has passed.
 				LoginManager.Instance.SaveEmailLogin(username.Text, email.Text, password.Text);		
+				StartNextActivity();
 			}					
 		}	
 

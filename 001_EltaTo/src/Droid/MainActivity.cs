@@ -218,7 +218,7 @@ namespace EltaTo.Droid
 		{
 
 
-			var  list = EltaTo.Core.CategoryManager.Instance.GetCategoryListFirstTime ();
+			var  list = CategoriesListFragment.ListAdapter != null ? EltaTo.Core.CategoryManager.Instance.GetCategoryListFirstTime () : null;
 
             if (CategoriesListFragment.ListAdapter != null)
             {
@@ -242,8 +242,6 @@ namespace EltaTo.Droid
         /// <summary>
         /// Reselecting the shown position only re-checks the item and closes the drawer. For
         /// positions 6–8 no fragment is set, so the content frame keeps the previous fragment.
-        /// currentFragmentPos still takes that position, so choosing the same action again right
-        /// after is ignored.
         /// </summary>
         void SelectItem(int position)
         {
@@ -318,7 +316,7 @@ namespace EltaTo.Droid
                         fragment = new PlanetFragment();
                         break;
                 }
-				currentFragmentPos = position;
+				if (fragment != null) currentFragmentPos = position;
 				if (fragment != null){
 					// Replace drops whichever fragment is in content_frame. Commit schedules the
 					// change rather than applying it immediately.

@@ -1,5 +1,8 @@
 // Stands in for Mono.Android's Android.App Application, Activity, ActionBar and the manifest attributes: only the members the app calls or overrides.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -76,10 +79,22 @@ namespace Android.App
 		public void SetBackgroundDrawable (Drawable d) => Background = d;
 	}
 
+	/// <summary>An activity in the one task the app runs in; starting, finishing and Back go through the UI queue in Android's order.</summary>
 	public class Activity : Context
 	{
+		/// <summary>The task's back stack, the top last.</summary>
+		internal static readonly List<Activity> Stack = new List<Activity> ();
+		/// <summary>Another app's screen (a chooser, the mail app, the store) over the task, or null.</summary>
+		internal static Intent OtherApp;
+		internal static Activity Top => Stack.LastOrDefault ();
+
 		LayoutInflater layoutInflater;
 		MenuInflater menuInflater;
+		Activity caller;
+		int requestCode = -1;
+		bool resumed;
+		internal Menu Menu;
+		internal readonly List<(int Container, IFragment Fragment)> Fragments = new List<(int, IFragment)> ();
 
 		public Intent Intent { get; set; }
 		public string Title { get; set; }
@@ -96,10 +111,12 @@ namespace Android.App
 		public MenuInflater MenuInflater => menuInflater ??= new MenuInflater (this);
 
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
+		protected virtual void OnStart () { }
 		protected virtual void OnPostCreate (Bundle savedInstanceState) { }
 		protected virtual void OnRestoreInstanceState (Bundle savedInstanceState) { }
 		protected virtual void OnResume () { }
 		protected virtual void OnPause () { }
+		protected virtual void OnDestroy () { }
 		protected virtual void OnActivityResult (int requestCode, Result resultCode, Intent data) { }
 		public virtual void OnConfigurationChanged (Configuration newConfig) { }
 		public virtual bool OnCreateOptionsMenu (IMenu menu) => true;
@@ -113,13 +130,104 @@ namespace Android.App
 		public View FindViewById (int id) => ContentView?.FindViewById (id);
 		public T FindViewById<T> (int id) where T : View => ContentView?.FindViewById<T> (id);
 
-		/// <summary>The device starts the activity and, when it finishes, calls OnActivityResult with requestCode.</summary>
-		public virtual void StartActivityForResult (Intent intent, int requestCode) { }
+		/// <summary>When the started activity finishes, this one gets OnActivityResult with requestCode.</summary>
+		public virtual void StartActivityForResult (Intent intent, int requestCode) => Start (intent, this, requestCode);
 		public void SetResult (Result resultCode) => SetResult (resultCode, null);
 		public void SetResult (Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
-		public virtual void Finish () => IsFinishing = true;
-		public void RunOnUiThread (Action action) => UiThread.Post (action);
-		/// <summary>The device builds the options menu again.</summary>
-		public virtual void InvalidateOptionsMenu () { }
+		/// <summary>Android runs the action at once on the UI thread and posts it from any other.</summary>
+		public void RunOnUiThread (Action action) { if (UiThread.IsCurrent) action (); else UiThread.Post (action); }
+		/// <summary>The menu is built again, on the UI queue.</summary>
+		public virtual void InvalidateOptionsMenu () => UiThread.Post (() => { if (Stack.Contains (this)) CreateMenu (); });
+
+		public virtual void Finish ()
+		{
+			if (IsFinishing)
+				return;
+			IsFinishing = true;
+			UiThread.Post (() => {
+				bool wasTop = Top == this;
+				Destroy ();
+				if (!wasTop || Top == null)
+					return;
+				if (requestCode >= 0 && caller == Top)
+					caller.OnActivityResult (requestCode, ResultCode, ResultData);
+				if (OtherApp == null)
+					Top.Resume ();
+			});
+		}
+
+		/// <summary>Starts an activity of the app, or shows the other app an implicit intent opens.</summary>
+		internal static void Start (Intent intent, Activity from, int requestCode) => UiThread.Post (() => {
+			var top = Top;
+			top?.Pause ();
+			if (intent.Component == null) {
+				OtherApp = intent;
+				return;
+			}
+			if (intent.Flags.HasFlag (ActivityFlags.ClearTask))
+				foreach (var a in Stack.ToList ())
+					a.Destroy ();
+			else if (intent.Flags.HasFlag (ActivityFlags.ClearTop) && Stack.FindLastIndex (a => a.GetType () == intent.Component) is int i && i >= 0)
+				foreach (var a in Stack.Skip (i).ToList ())
+					a.Destroy ();
+			if (top != null && Stack.Contains (top) && top.GetType ().GetCustomAttribute<ActivityAttribute> ()?.NoHistory == true)
+				top.Destroy ();
+			var activity = (Activity)Activator.CreateInstance (intent.Component);
+			activity.Intent = intent;
+			activity.Title = intent.Component.GetCustomAttribute<ActivityAttribute> ()?.Label;
+			activity.caller = from;
+			activity.requestCode = requestCode;
+			Stack.Add (activity);
+			activity.OnCreate (null);
+			activity.OnStart ();
+			activity.OnPostCreate (null);
+			activity.Resume ();
+		});
+
+		/// <summary>Back: another app's screen closes first, then the activity decides.</summary>
+		internal static void Back ()
+		{
+			if (OtherApp != null) {
+				OtherApp = null;
+				Top?.Resume ();
+			} else
+				Top?.OnBackPressed ();
+		}
+
+		internal void Resume ()
+		{
+			if (resumed)
+				return;
+			resumed = true;
+			OnResume ();
+			if (Menu == null)
+				CreateMenu ();
+		}
+
+		void CreateMenu ()
+		{
+			Menu = new Menu ();
+			if (OnCreateOptionsMenu (Menu))
+				OnPrepareOptionsMenu (Menu);
+		}
+
+		internal void Pause ()
+		{
+			if (!resumed)
+				return;
+			resumed = false;
+			OnPause ();
+		}
+
+		void Destroy ()
+		{
+			Pause ();
+			IsFinishing = true;
+			Stack.Remove (this);
+			foreach (var f in Fragments.ToList ())
+				f.Fragment.Detach ();
+			Fragments.Clear ();
+			OnDestroy ();
+		}
 	}
 }

@@ -14,8 +14,11 @@ namespace Android.App
 
 	public class Dialog : Java.Lang.Object
 	{
-		public bool IsShowing { get; private set; }
-		public void Show () => IsShowing = true;
+		/// <summary>The dialogs on show, the last on top.</summary>
+		internal static readonly List<Dialog> Showing = new List<Dialog> ();
+		public bool IsShowing => Showing.Contains (this);
+		public void Show () { if (!IsShowing) Showing.Add (this); }
+		public void Dismiss () => Showing.Remove (this);
 	}
 
 	/// <summary>Keeps its title, message, buttons and multi-choice items; the device shows it and presses them.</summary>
@@ -109,7 +112,9 @@ namespace Android.App
 	public class NotificationManager : Java.Lang.Object
 	{
 		public Dictionary<int, Notification> Notifications { get; } = new Dictionary<int, Notification> ();
-		public void Notify (int id, Notification notification) => Notifications [id] = notification;
+		/// <summary>The id last notified.</summary>
+		internal int Last;
+		public void Notify (int id, Notification notification) { Notifications [id] = notification; Last = id; }
 	}
 
 	public abstract class Service : Context

@@ -32,8 +32,8 @@ namespace Android.Content
 			}
 		}
 
-		/// <summary>The device starts the activity the intent names.</summary>
-		public virtual void StartActivity (Intent intent) { }
+		/// <summary>Starts the activity the intent names, or shows the other app an implicit intent opens.</summary>
+		public virtual void StartActivity (Intent intent) => Activity.Start (intent, this as Activity, -1);
 	}
 
 	[Flags]

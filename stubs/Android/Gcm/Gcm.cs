@@ -1,4 +1,8 @@
 // Stands in for Gcm.Client (GcmClient, GcmServiceBase, GcmBroadcastReceiverBase<T>): registration and pushes arrive as the broadcasts GCM sends.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Android.App;
 using Android.Content;
 
@@ -6,19 +10,35 @@ namespace Gcm.Client
 {
 	public static class GcmClient
 	{
-		/// <summary>The sender ids of the last registration asked for; GCM answers with a REGISTRATION broadcast.</summary>
+		internal const string ActionRegistration = "com.google.android.c2dm.intent.REGISTRATION";
+		internal const string ActionReceive = "com.google.android.c2dm.intent.RECEIVE";
+
+		/// <summary>The sender ids of the last registration asked for.</summary>
 		public static string[] SenderIds { get; private set; }
 
 		public static void CheckDevice (Context context) { }
 		public static void CheckManifest (Context context) { }
-		public static void Register (Context context, params string[] senderIds) => SenderIds = senderIds;
+
+		/// <summary>GCM answers with a REGISTRATION broadcast carrying a new registration id.</summary>
+		public static void Register (Context context, params string[] senderIds)
+		{
+			SenderIds = senderIds;
+			var intent = new Intent (ActionRegistration);
+			intent.PutExtra ("registration_id", "APA91b" + Guid.NewGuid ().ToString ("N"));
+			Broadcast (intent);
+		}
+
+		/// <summary>Delivers a broadcast on the UI queue to each receiver of the app whose intent filter names its action, as Android finds registered receivers.</summary>
+		internal static void Broadcast (Intent intent) => Android.OS.UiThread.Post (() => {
+			var app = Application.Context;
+			foreach (var type in app.GetType ().Assembly.GetTypes ().Where (t => !t.IsAbstract && typeof (BroadcastReceiver).IsAssignableFrom (t)
+				&& t.GetCustomAttributes<IntentFilterAttribute> ().Any (f => f.Actions.Contains (intent.Action))))
+				((BroadcastReceiver)Activator.CreateInstance (type)).OnReceive (app, intent);
+		});
 	}
 
 	public abstract class GcmServiceBase : IntentService
 	{
-		const string ActionRegistration = "com.google.android.c2dm.intent.REGISTRATION";
-		const string ActionReceive = "com.google.android.c2dm.intent.RECEIVE";
-
 		protected GcmServiceBase (params string[] senderIds) { SenderIds = senderIds; }
 
 		public string[] SenderIds { get; }
@@ -31,9 +51,9 @@ namespace Gcm.Client
 		/// <summary>A REGISTRATION broadcast carries "registration_id", "unregistered" or "error"; a RECEIVE broadcast is a push.</summary>
 		internal void Deliver (Context context, Intent intent)
 		{
-			if (intent.Action == ActionReceive) {
+			if (intent.Action == GcmClient.ActionReceive) {
 				OnMessage (context, intent);
-			} else if (intent.Action == ActionRegistration) {
+			} else if (intent.Action == GcmClient.ActionRegistration) {
 				if (intent.GetStringExtra ("error") is string error)
 					OnError (context, error);
 				else if (intent.GetStringExtra ("unregistered") is string unregistered)
@@ -44,9 +64,9 @@ namespace Gcm.Client
 		}
 	}
 
-	/// <summary>Hands each GCM broadcast to a new service T, as the real receiver starts the service.</summary>
+	/// <summary>Hands each GCM broadcast to a new service T, which handles it on a worker thread as an IntentService does.</summary>
 	public abstract class GcmBroadcastReceiverBase<T> : BroadcastReceiver where T : GcmServiceBase, new()
 	{
-		public override void OnReceive (Context context, Intent intent) => new T ().Deliver (context, intent);
+		public override void OnReceive (Context context, Intent intent) => ThreadPool.QueueUserWorkItem (_ => new T ().Deliver (context, intent));
 	}
 }

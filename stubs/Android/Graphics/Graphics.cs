@@ -8,6 +8,9 @@ namespace Android.Graphics
 		readonly int argb;
 		public Color (int argb) { this.argb = argb; }
 		public int ToArgb () => argb;
+		/// <summary>"#RRGGBB" or "#AARRGGBB".</summary>
+		public static Color ParseColor (string colorString) =>
+			new Color ((int)(System.Convert.ToUInt32 (colorString.Substring (1), 16) | (colorString.Length == 7 ? 0xFF000000 : 0)));
 		public override string ToString () => "#" + argb.ToString ("X8");
 	}
 

@@ -4,10 +4,40 @@ using Android.Content;
 
 namespace Android.OS
 {
-	/// <summary>The UI thread's queue. Until the device runs one, posted work runs at once.</summary>
+	/// <summary>The UI thread's message queue: work posted from any thread runs in order on the thread that runs the queue.</summary>
 	internal static class UiThread
 	{
-		internal static void Post (System.Action action) => action ();
+		static readonly Queue<System.Action> queue = new Queue<System.Action> ();
+		internal static System.Threading.Thread Thread;
+
+		internal static bool IsCurrent => System.Threading.Thread.CurrentThread == Thread;
+		internal static void Post (System.Action action) { lock (queue) queue.Enqueue (action); }
+
+		/// <summary>Makes the calling thread the UI thread, with a synchronization context that posts here, as Android's looper does.</summary>
+		internal static void Attach ()
+		{
+			Thread = System.Threading.Thread.CurrentThread;
+			System.Threading.SynchronizationContext.SetSynchronizationContext (new Context ());
+		}
+
+		/// <summary>Runs the next posted item; false when there is none.</summary>
+		internal static bool RunOne ()
+		{
+			System.Action action;
+			lock (queue) {
+				if (queue.Count == 0)
+					return false;
+				action = queue.Dequeue ();
+			}
+			action ();
+			return true;
+		}
+
+		class Context : System.Threading.SynchronizationContext
+		{
+			public override void Post (System.Threading.SendOrPostCallback d, object state) => UiThread.Post (() => d (state));
+			public override System.Threading.SynchronizationContext CreateCopy () => this;
+		}
 	}
 
 	public class Bundle : Java.Lang.Object

@@ -1,5 +1,6 @@
 // Stands in for the Support v4 library's Android.Support.V4.App: fragments, FragmentActivity, FragmentPagerAdapter and ActionBarDrawerToggle; only the members the app calls or overrides.
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
@@ -10,7 +11,7 @@ namespace Android.Support.V4.App
 {
 	using View = Android.Views.View;
 
-	public class Fragment : Java.Lang.Object
+	public class Fragment : Java.Lang.Object, Android.App.IFragment
 	{
 		/// <summary>The activity it is attached to, set when it is added; null before.</summary>
 		public FragmentActivity Activity { get; internal set; }
@@ -26,6 +27,26 @@ namespace Android.Support.V4.App
 		public virtual void OnDestroyView () { }
 
 		public void StartActivity (Intent intent) => Activity.StartActivity (intent);
+
+		void Android.App.IFragment.Attach (Android.App.Activity activity, ViewGroup container)
+		{
+			Activity = (FragmentActivity)activity;
+			OnCreate (null);
+			View = OnCreateView (Activity.LayoutInflater, container, null);
+			if (View != null) {
+				container.AddView (View);
+				OnViewCreated (View, null);
+			}
+			OnActivityCreated (null);
+		}
+
+		void Android.App.IFragment.Detach ()
+		{
+			OnDestroyView ();
+			View?.Parent?.RemoveView (View);
+			View = null;
+			Activity = null;
+		}
 	}
 
 	/// <summary>Shows its adapter in a ListView it makes itself; a tap on a row calls OnListItemClick.</summary>
@@ -42,13 +63,13 @@ namespace Android.Support.V4.App
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var list = new ListView (inflater.Context) { Adapter = adapter };
+			var list = new ListView (inflater.Context) { Adapter = adapter, Id = Android.Resource.Id.List, EmptyText = EmptyText };
 			list.ItemClick += (sender, e) => OnListItemClick (list, e.View, e.Position, e.Id);
 			return ListView = list;
 		}
 
 		public virtual void OnListItemClick (ListView l, View v, int position, long id) { }
-		public void SetEmptyText (string text) => EmptyText = text;
+		public void SetEmptyText (string text) { EmptyText = text; if (ListView != null) ListView.EmptyText = text; }
 		public void SetSelection (int position) => ListView.SetSelection (position);
 	}
 
@@ -57,8 +78,6 @@ namespace Android.Support.V4.App
 		internal FragmentManager (FragmentActivity activity) { Activity = activity; }
 
 		public FragmentActivity Activity { get; }
-		/// <summary>Committed transactions waiting to run; the device runs them on its UI queue.</summary>
-		public List<FragmentTransaction> Pending { get; } = new List<FragmentTransaction> ();
 
 		public FragmentTransaction BeginTransaction () => new FragmentTransaction (this);
 	}
@@ -74,7 +93,12 @@ namespace Android.Support.V4.App
 		public FragmentTransaction Add (int containerViewId, Fragment fragment) { Operations.Add (("add", containerViewId, fragment)); return this; }
 		public FragmentTransaction Replace (int containerViewId, Fragment fragment) { Operations.Add (("replace", containerViewId, fragment)); return this; }
 		public FragmentTransaction Remove (Fragment fragment) { Operations.Add (("remove", 0, fragment)); return this; }
-		public int Commit () { manager.Pending.Add (this); return manager.Pending.Count; }
+		/// <summary>The steps run in order on the UI queue.</summary>
+		public int Commit ()
+		{
+			Android.OS.UiThread.Post (() => Android.App.IFragment.Run (manager.Activity, Operations.Select (o => (o.Op, o.ContainerViewId, (Android.App.IFragment)o.Fragment))));
+			return 0;
+		}
 		public int CommitAllowingStateLoss () => Commit ();
 	}
 

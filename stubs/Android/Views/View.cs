@@ -1,6 +1,8 @@
 // Stands in for Mono.Android's Android.Views: View, ViewGroup, LayoutInflater and menus; only the members the app calls.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -33,6 +35,7 @@ namespace Android.Views
 		public bool Selected { get; set; }
 		public Drawable Background { get; set; }
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
+		public ViewGroup Parent { get; internal set; }
 
 		public event EventHandler Click;
 		public bool PerformClick () { Click?.Invoke (this, EventArgs.Empty); return Click != null; }
@@ -55,8 +58,10 @@ namespace Android.Views
 
 		public int ChildCount => children.Count;
 		public View GetChildAt (int index) => children [index];
-		public void AddView (View child) => children.Add (child);
-		public void RemoveAllViews () => children.Clear ();
+		internal IReadOnlyList<View> Children => children;
+		public void AddView (View child) { children.Add (child); child.Parent = this; }
+		public void RemoveView (View view) { children.Remove (view); view.Parent = null; }
+		public void RemoveAllViews () { foreach (var c in children) c.Parent = null; children.Clear (); }
 
 		internal override View Find (int id)
 		{
@@ -86,9 +91,39 @@ namespace Android.Views
 
 		public View Inflate (int resource, ViewGroup root) => Inflate (resource, root, root != null);
 
-		/// <summary>Builds the views of a layout resource; reading the layout XML comes with the device.</summary>
-		public View Inflate (int resource, ViewGroup root, bool attachToRoot) =>
-			throw new NotImplementedException ("layout " + resource + ": inflating layouts comes with the device");
+		/// <summary>Builds the views of a layout file: each tag makes the view class of its name, with its id, text and the like.</summary>
+		public View Inflate (int resource, ViewGroup root, bool attachToRoot)
+		{
+			var view = Build (Context.Resources.Xml (resource));
+			if (root == null || !attachToRoot)
+				return view;
+			root.AddView (view);
+			return root;
+		}
+
+		View Build (XElement e)
+		{
+			var tag = e.Name.LocalName;
+			var type = typeof (View).Assembly.GetTypes ().FirstOrDefault (t => typeof (View).IsAssignableFrom (t) && (tag.Contains ('.')
+				? string.Equals (t.FullName, tag, StringComparison.OrdinalIgnoreCase)
+				: t.Name == tag && (t.Namespace == "Android.Widget" || t.Namespace == "Android.Views" || t.Namespace == "Android.Webkit")))
+				?? throw new InvalidOperationException ("Binary XML file: Error inflating class " + tag);
+			var view = (View)Activator.CreateInstance (type, Context);
+			var res = Context.Resources;
+			string Attr (string name) => (string)e.Attributes ().FirstOrDefault (a => a.Name.LocalName == name);
+			if (Attr ("id") is string id)
+				view.Id = res.IdOf (id);
+			if (view is Android.Widget.TextView tv && Attr ("text") is string text)
+				tv.Text = res.Text (text);
+			if (view is Android.Widget.ImageView iv && Attr ("src") is string src)
+				iv.SetImageResource (res.IdOf (src));
+			if (view is Android.Widget.CompoundButton cb)
+				cb.Checked = Attr ("checked") == "true";
+			view.Visibility = Attr ("visibility") == "gone" ? ViewStates.Gone : Attr ("visibility") == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+			foreach (var child in e.Elements ())
+				((ViewGroup)view).AddView (Build (child));
+			return view;
+		}
 	}
 
 	public interface IMenuItem
@@ -102,14 +137,35 @@ namespace Android.Views
 		IMenuItem FindItem (int id);
 	}
 
+	/// <summary>An options menu: the items in order, as the action bar shows them.</summary>
+	internal class Menu : IMenu
+	{
+		internal readonly List<MenuItem> Items = new List<MenuItem> ();
+		public IMenuItem FindItem (int id) => Items.FirstOrDefault (i => i.ItemId == id);
+	}
+
+	internal class MenuItem : Java.Lang.Object, IMenuItem
+	{
+		public int ItemId { get; set; }
+		public string Title { get; set; }
+		public int Icon { get; set; }
+		public IMenuItem SetIcon (int iconRes) { Icon = iconRes; return this; }
+	}
+
 	public class MenuInflater : Java.Lang.Object
 	{
 		public MenuInflater (Context context) { Context = context; }
 
 		public Context Context { get; }
 
-		/// <summary>Adds a menu resource's items to the menu; reading the menu XML comes with the device.</summary>
-		public void Inflate (int menuRes, IMenu menu) =>
-			throw new NotImplementedException ("menu " + menuRes + ": inflating menus comes with the device");
+		/// <summary>Adds the items of a menu file (id, title, icon) to the menu.</summary>
+		public void Inflate (int menuRes, IMenu menu)
+		{
+			var res = Context.Resources;
+			foreach (var item in Context.Resources.Xml (menuRes).Elements ()) {
+				string Attr (string name) => (string)item.Attributes ().FirstOrDefault (a => a.Name.LocalName == name);
+				((Menu)menu).Items.Add (new MenuItem { ItemId = res.IdOf (Attr ("id")), Title = res.Text (Attr ("title")), Icon = res.IdOf (Attr ("icon")) });
+			}
+		}
 	}
 }

@@ -22,7 +22,7 @@ namespace Android.Widget
 		public abstract View GetView (int position, View convertView, ViewGroup parent);
 		public virtual int GetItemViewType (int position) => 0;
 		public virtual int ViewTypeCount => 1;
-		/// <summary>Lists build their rows from the adapter when they are drawn, so there is nothing to refresh here.</summary>
+		/// <summary>Lists build their rows through GetView each time they are drawn, so there is nothing to refresh here.</summary>
 		public virtual void NotifyDataSetChanged () { }
 	}
 
@@ -84,6 +84,8 @@ namespace Android.Widget
 		public ListView (Context context) : base (context) { }
 
 		public IListAdapter Adapter { get; set; }
+		/// <summary>What a list fragment shows while its list has no rows.</summary>
+		internal string EmptyText { get; set; }
 		public int CheckedItemPosition { get; private set; } = -1;
 		public int SelectedItemPosition { get; private set; } = -1;
 

@@ -77,7 +77,8 @@ namespace Android.Widget
 		public ToastLength Duration { get; }
 
 		public static Toast MakeText (Context context, string text, ToastLength duration) => new Toast (context, text, duration);
-		/// <summary>The device shows it.</summary>
-		public void Show () { }
+		/// <summary>Toasts shown since the screen was last drawn.</summary>
+		internal static readonly System.Collections.Generic.List<Toast> Shown = new System.Collections.Generic.List<Toast> ();
+		public void Show () { lock (Shown) Shown.Add (this); }
 	}
 }
