@@ -2,7 +2,7 @@
 // command line, starts the MainLauncher activity, then reads one command a line and prints the screen as text after
 // each, once the app is idle (UI queue empty, no HTTP request in flight, no background work).
 // Usage: Device DATADIR   (commands: tap ID, item LISTID N, type ID TEXT, check ID, pick ID N, menu ID|home,
-// dialog BUTTON|N, back, web URL, push key=value ..., notification, quit)
+// tab N, dialog BUTTON|N, back, web URL, push key=value ..., notification, quit)
 using System;
 using System.Collections.Generic;
 using DiagnosticListener = System.Diagnostics.DiagnosticListener;
@@ -171,6 +171,12 @@ static class Program
 				? new Android.Views.MenuItem { ItemId = Android.Resource.Id.Home }
 				: top.Menu?.Items.FirstOrDefault (i => i.ItemId == Id (Arg (1))) ?? throw new ArgumentException ("no menu item " + Arg (1));
 			return () => top.OnOptionsItemSelected (item);
+		case "tab":
+			var strip = Content ()?.OfType<com.refractored.PagerSlidingTabStrip> ().FirstOrDefault () ?? throw new ArgumentException ("no tabs on screen");
+			int tab = int.Parse (Arg (1));
+			if (tab < 0 || tab >= (strip.Pager?.Adapter?.Count ?? 0))
+				throw new ArgumentException ("no tab " + tab);
+			return () => strip.Tap (tab);
 		case "dialog":
 			var dialog = Dialog.Showing.LastOrDefault () as AlertDialog ?? throw new ArgumentException ("no dialog on screen");
 			if (int.TryParse (Arg (1), out int k) && dialog.Items != null && k >= 0 && k < dialog.Items.Length)
@@ -249,7 +255,10 @@ static class Program
 		depth = visit (v, depth);
 		if (v is ViewFlipper flipper && flipper.ChildCount > 0)
 			Walk (flipper.GetChildAt (flipper.DisplayedChild), depth, visit);
-		else if (v is DrawerLayout drawer) {
+		else if (v is Android.Support.V4.View.ViewPager pager) {
+			if (pager.CurrentPage != null)
+				Walk (pager.CurrentPage, depth, visit);
+		} else if (v is DrawerLayout drawer) {
 			foreach (var child in drawer.Children.ToList ())
 				if (child != drawer.Drawer || drawer.IsDrawerOpen (child))
 					Walk (child, depth, visit);
@@ -330,9 +339,16 @@ static class Program
 		case CompoundButton box:
 			return id + type + " \"" + box.Text + "\" " + (box.Checked ? "[x]" : "[ ]");
 		case TextView text:
-			return id != "" || text.Text != "" ? id + type + " \"" + text.Text?.Replace ("\n", "\\n") + "\"" : null;
+			var bg = text.Background is ColorDrawable c && c.Color.ToArgb () != -1 ? " bg " + Image (c) : "";
+			return id != "" || text.Text != "" ? id + type + " \"" + text.Text?.Replace ("\n", "\\n") + "\"" + bg : null;
 		case ImageView image:
 			return id != "" || image.Drawable != null ? id + type + (image.Drawable != null ? " " + Image (image.Drawable) : "") + (image.Selected ? " (selected)" : "") : null;
+		case com.refractored.PagerSlidingTabStrip strip:
+			var adapter = strip.Pager?.Adapter;
+			return id + type + ": " + string.Join (" | ", Enumerable.Range (0, adapter?.Count ?? 0)
+				.Select (i => i == strip.Pager.CurrentItem ? "[" + i + " " + adapter.GetPageTitleFormatted (i) + "]" : i + " " + adapter.GetPageTitleFormatted (i)));
+		case ListView list when list.SelectedItemPosition >= 0:
+			return id + type + " (at #" + list.SelectedItemPosition + ")";
 		case Android.Gms.Ads.AdView ad:
 			return id + "AdView (banner " + ad.AdUnitId + ")";
 		case WebView web:
@@ -345,7 +361,7 @@ static class Program
 	}
 
 	static string Image (Drawable d) =>
-		d.ResourceId != 0 ? Res.NameOf (d.ResourceId) : d.SourceName ?? (d is ColorDrawable c ? c.Color.ToString () : d.GetType ().Name);
+		d.ResourceId != 0 ? Res.NameOf (d.ResourceId) : d.SourceName ?? (d is ColorDrawable c ? c.Color.Name ?? c.Color.ToString () : d.GetType ().Name);
 
 	/// <summary>What the other app shows: the chooser, then the mail, share or store screen the intent opens.</summary>
 	static string OtherApp (Intent intent)

@@ -53,10 +53,11 @@ namespace EltaTo.Droid
 			{
 				var title = intent.Extras.GetString("title");
 				var msg = intent.Extras.GetString("message");
-				// A missing "categoria" extra falls back to 226, and a missing "pr" extra falls
-				// back to 0.
-				var categoria = intent.GetIntExtra("categoria",226);
-				var comunidadId= intent.GetIntExtra("pr",0);
+				// GCM delivers every extra as a string. A missing "categoria" extra falls back to 226,
+				// and a missing "pr" extra falls back to 0.
+				var categoria = int.TryParse(intent.Extras.GetString("categoria"), out var c) ? c : 226;
+				var comunidadId = int.TryParse(intent.Extras.GetString("pr"), out var pr) ? pr : 0;
+				createNotification(title, msg, categoria, comunidadId);
 				}
 		}
 		

@@ -69,7 +69,7 @@ namespace EltaTo.Droid {
                 string error = data.GetStringExtra("Exception");
                 this.fb = new Facebook.FacebookClient(this.accessToken);
                 // ContinueWith runs this without a UI scheduler, so the profile read and the
-                // picture stream open off the UI thread.
+                // picture stream open off the UI thread; the alert is posted back to it.
                 this.fb.GetTaskAsync("me").ContinueWith(delegate(System.Threading.Tasks.Task<object> t) {
                     if (!t.IsFaulted) {
                         IDictionary<string, object> result = (IDictionary<string, object>)t.Result;
@@ -81,8 +81,8 @@ namespace EltaTo.Droid {
                         LoginManager.Instance.SaveFacebookLogin(name, url);
                         this.StartNextActivity();
                     } else
-                        this.Alert("Failed to Log In", "Reason: " + error, false, delegate(Result res) {
-                        });
+                        this.RunOnUiThread(() => this.Alert("Failed to Log In", "Reason: " + error, false, delegate(Result res) {
+                        }));
                 });
                 break;
             case Result.Canceled:

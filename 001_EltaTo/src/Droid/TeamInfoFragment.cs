@@ -243,6 +243,10 @@ namespace EltaTo.Droid
 			// The category download starts before CategoryActivity opens, so that screen can pick
 			// up the result.
 			CategoryManager.Instance.GetCategoryInfoAsync(teamInfo.CategoryPr,teamInfo.CategoriaId);
+			intent.PutExtra("id", teamInfo.CategoriaId);
+			intent.PutExtra("pr", teamInfo.CategoryPr);
+			intent.PutExtra("name", teamInfo.CategoryName);
+			intent.PutExtra("fav", CategoryManager.Instance.CurrentFavCategoryList.Exists(c => c.CategoriaId == teamInfo.CategoriaId && c.ComunidadId == teamInfo.CategoryPr));
 
 			
 			StartActivity (intent);

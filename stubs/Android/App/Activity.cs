@@ -200,9 +200,14 @@ namespace Android.App
 				return;
 			resumed = true;
 			OnResume ();
+			foreach (var f in Fragments.ToList ())
+				f.Fragment.Resumed (true);
 			if (Menu == null)
 				CreateMenu ();
+			UiThread.Post (() => { if (Stack.Contains (this)) ContentView?.Layout (); });
 		}
+
+		internal bool IsResumed => resumed;
 
 		void CreateMenu ()
 		{
@@ -216,6 +221,8 @@ namespace Android.App
 			if (!resumed)
 				return;
 			resumed = false;
+			foreach (var f in Fragments.ToList ())
+				f.Fragment.Resumed (false);
 			OnPause ();
 		}
 

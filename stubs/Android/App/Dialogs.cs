@@ -17,7 +17,14 @@ namespace Android.App
 		/// <summary>The dialogs on show, the last on top.</summary>
 		internal static readonly List<Dialog> Showing = new List<Dialog> ();
 		public bool IsShowing => Showing.Contains (this);
-		public void Show () { if (!IsShowing) Showing.Add (this); }
+		/// <summary>Off the UI thread it throws, as Android's Dialog does there (its Handler needs a Looper).</summary>
+		public void Show ()
+		{
+			if (!Android.OS.UiThread.IsCurrent)
+				throw new Java.Lang.RuntimeException ("Can't create handler inside thread that has not called Looper.prepare()");
+			if (!IsShowing)
+				Showing.Add (this);
+		}
 		public void Dismiss () => Showing.Remove (this);
 	}
 

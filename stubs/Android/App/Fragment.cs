@@ -15,6 +15,8 @@ namespace Android.App
 	{
 		void Attach (Activity activity, ViewGroup container);
 		void Detach ();
+		/// <summary>The activity resumed (true) or paused (false).</summary>
+		void Resumed (bool resumed) { }
 
 		/// <summary>Replace takes out what the container holds; the view goes into the container the id finds in the activity.</summary>
 		static void Run (Activity activity, IEnumerable<(string Op, int Container, IFragment Fragment)> ops)

@@ -39,7 +39,7 @@ namespace Android.Content.Res
 					var kind = e.Name.LocalName == "string-array" ? "array" : e.Name.LocalName;
 					if (ids.TryGetValue (kind + "/" + (string)e.Attribute ("name"), out var id))
 						values [id] = kind == "array" ? e.Elements ("item").Select (i => i.Value).ToArray ()
-							: kind == "color" ? Color.ParseColor (e.Value.Trim ()) : (object)e.Value;
+							: kind == "color" ? new Color (Color.ParseColor (e.Value.Trim ()), (string)e.Attribute ("name")) : (object)e.Value;
 				}
 		}
 

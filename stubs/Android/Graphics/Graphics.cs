@@ -6,7 +6,10 @@ namespace Android.Graphics
 	public struct Color
 	{
 		readonly int argb;
-		public Color (int argb) { this.argb = argb; }
+		public Color (int argb) { this.argb = argb; Name = null; }
+		internal Color (Color color, string name) { argb = color.argb; Name = name; }
+		/// <summary>The colour resource it was read from, if any.</summary>
+		internal string Name { get; }
 		public int ToArgb () => argb;
 		/// <summary>"#RRGGBB" or "#AARRGGBB".</summary>
 		public static Color ParseColor (string colorString) =>

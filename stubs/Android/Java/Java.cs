@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Java.Lang, Java.Util and Java.Net types the app calls (String, ICharSequence, TreeSet, URL).
+// Stands in for Mono.Android's Java.Lang, Java.Util and Java.Net types the app calls (String, ICharSequence, RuntimeException, TreeSet, URL).
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -7,6 +7,11 @@ namespace Java.Lang
 {
 	public interface ICharSequence
 	{
+	}
+
+	public class RuntimeException : Throwable
+	{
+		public RuntimeException (string message) : base (message) { }
 	}
 
 	public class String : Object, ICharSequence

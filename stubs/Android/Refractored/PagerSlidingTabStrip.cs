@@ -17,5 +17,14 @@ namespace com.refractored
 		public ViewPager Pager { get; private set; }
 		public IOnTabReselectedListener OnTabReselectedListener { get; set; }
 		public void SetViewPager (ViewPager pager) => Pager = pager;
+
+		/// <summary>A tap on tab N: the pager goes to page N, or the listener hears the current tab tapped again.</summary>
+		internal void Tap (int position)
+		{
+			if (Pager.CurrentItem != position)
+				Pager.SetCurrentItem (position, true);
+			else
+				OnTabReselectedListener?.OnTabReselected (position);
+		}
 	}
 }

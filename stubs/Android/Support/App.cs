@@ -24,27 +24,67 @@ namespace Android.Support.V4.App
 		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 		public virtual void OnViewCreated (View view, Bundle savedInstanceState) { }
 		public virtual void OnActivityCreated (Bundle savedInstanceState) { }
+		public virtual void OnStart () { }
+		public virtual void OnResume () { }
+		public virtual void OnPause () { }
+		public virtual void OnStop () { }
 		public virtual void OnDestroyView () { }
+		public virtual void OnDestroy () { }
 
 		public void StartActivity (Intent intent) => Activity.StartActivity (intent);
 
+		bool created, hasView;
+
+		/// <summary>Added, or attached again by a pager (then its view is made again, without OnCreate).</summary>
 		void Android.App.IFragment.Attach (Android.App.Activity activity, ViewGroup container)
 		{
 			Activity = (FragmentActivity)activity;
-			OnCreate (null);
+			if (!created) {
+				created = true;
+				OnCreate (null);
+			}
+			hasView = true;
 			View = OnCreateView (Activity.LayoutInflater, container, null);
 			if (View != null) {
 				container.AddView (View);
 				OnViewCreated (View, null);
 			}
 			OnActivityCreated (null);
+			if (Activity.IsResumed)
+				((Android.App.IFragment)this).Resumed (true);
+		}
+
+		void Android.App.IFragment.Resumed (bool resumed)
+		{
+			if (!hasView)
+				return;
+			if (resumed) {
+				OnStart ();
+				OnResume ();
+			} else {
+				OnPause ();
+				OnStop ();
+			}
+		}
+
+		/// <summary>A pager's detach: the view goes, the fragment stays with its activity.</summary>
+		internal void DestroyView ()
+		{
+			if (!hasView)
+				return;
+			if (Activity.IsResumed)
+				((Android.App.IFragment)this).Resumed (false);
+			hasView = false;
+			OnDestroyView ();
+			View?.Parent?.RemoveView (View);
+			View = null;
 		}
 
 		void Android.App.IFragment.Detach ()
 		{
-			OnDestroyView ();
-			View?.Parent?.RemoveView (View);
-			View = null;
+			DestroyView ();
+			created = false;
+			OnDestroy ();
 			Activity = null;
 		}
 	}
@@ -108,12 +148,30 @@ namespace Android.Support.V4.App
 		public FragmentManager SupportFragmentManager { get; }
 	}
 
-	/// <summary>Hands the pager one fragment a page, made by GetItem.</summary>
+	/// <summary>Hands the pager one fragment a page, made by GetItem the first time and added to the pager at once; a page the
+	/// pager lets go keeps its fragment and loses only the view, which is made again when the page comes back.</summary>
 	public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter
 	{
+		readonly Dictionary<long, Fragment> made = new Dictionary<long, Fragment> ();
+
 		protected FragmentPagerAdapter (FragmentManager fm) { FragmentManager = fm; }
 		public FragmentManager FragmentManager { get; }
 		public abstract Fragment GetItem (int position);
+		public virtual long GetItemId (int position) => position;
+
+		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
+		{
+			var activity = FragmentManager.Activity;
+			if (!made.TryGetValue (GetItemId (position), out var fragment) || fragment.Activity == null) {
+				made [GetItemId (position)] = fragment = GetItem (position);
+				activity.Fragments.Add ((container.Id, fragment));
+			}
+			((Android.App.IFragment)fragment).Attach (activity, container);
+			return fragment;
+		}
+
+		public override void DestroyItem (ViewGroup container, int position, Java.Lang.Object @object) => ((Fragment)@object).DestroyView ();
+		public override bool IsViewFromObject (View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
 	}
 
 	/// <summary>Opens and closes the drawer from the action bar's home button and hears the drawer's moves.</summary>

@@ -1,4 +1,7 @@
 // Stands in for the Support v4 library's Android.Support.V4.View (ViewPager, PagerAdapter, ViewCompat) and Android.Support.V4.Widget (DrawerLayout).
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Views;
 
@@ -10,15 +13,70 @@ namespace Android.Support.V4.View
 	{
 		public abstract int Count { get; }
 		public virtual Java.Lang.ICharSequence GetPageTitleFormatted (int position) => null;
+		public abstract Java.Lang.Object InstantiateItem (ViewGroup container, int position);
+		public abstract void DestroyItem (ViewGroup container, int position, Java.Lang.Object @object);
+		public abstract bool IsViewFromObject (View view, Java.Lang.Object @object);
+		public virtual void SetPrimaryItem (ViewGroup container, int position, Java.Lang.Object @object) { }
+		public virtual void FinishUpdate (ViewGroup container) { }
 	}
 
+	/// <summary>Holds the current page and OffscreenPageLimit pages on each side, made by the adapter from the first layout on
+	/// (as Android's populate: the current page, then the left ones nearest first, then the right ones); pages further away are destroyed.</summary>
 	public class ViewPager : ViewGroup
 	{
+		readonly SortedDictionary<int, Java.Lang.Object> items = new SortedDictionary<int, Java.Lang.Object> ();
+		PagerAdapter adapter;
+		int current, limit = 1;
+		bool laidOut;
+
 		public ViewPager (Context context) : base (context) { }
-		public PagerAdapter Adapter { get; set; }
-		public int CurrentItem { get; set; }
+		public PagerAdapter Adapter { get => adapter; set { adapter = value; Populate (); } }
+		public int CurrentItem { get => current; set => SetCurrentItem (value, true); }
 		public int PageMargin { get; set; }
-		public int OffscreenPageLimit { get; set; } = 1;
+		public int OffscreenPageLimit { get => limit; set { limit = Math.Max (1, value); Populate (); } }
+		public event EventHandler<PageSelectedEventArgs> PageSelected;
+		/// <summary>The view of the page on show.</summary>
+		internal View CurrentPage => items.TryGetValue (current, out var o) ? Children.FirstOrDefault (v => adapter.IsViewFromObject (v, o)) : null;
+
+		public void SetCurrentItem (int item, bool smoothScroll)
+		{
+			item = Math.Max (0, Math.Min (item, (adapter?.Count ?? 1) - 1));
+			if (item == current)
+				return;
+			current = item;
+			Populate ();
+			PageSelected?.Invoke (this, new PageSelectedEventArgs (item));
+		}
+
+		internal override void Layout ()
+		{
+			laidOut = true;
+			Populate ();
+			base.Layout ();
+		}
+
+		void Populate ()
+		{
+			if (!laidOut || adapter == null)
+				return;
+			var wanted = new [] { current }.Concat (Enumerable.Range (1, limit).Select (i => current - i)).Concat (Enumerable.Range (1, limit).Select (i => current + i))
+				.Where (p => p >= 0 && p < adapter.Count).ToList ();
+			foreach (var p in items.Keys.Except (wanted).ToList ()) {
+				adapter.DestroyItem (this, p, items [p]);
+				items.Remove (p);
+			}
+			foreach (var p in wanted.Where (p => !items.ContainsKey (p)))
+				items [p] = adapter.InstantiateItem (this, p);
+			if (items.TryGetValue (current, out var primary))
+				adapter.SetPrimaryItem (this, current, primary);
+			adapter.FinishUpdate (this);
+		}
+
+		public class PageSelectedEventArgs : EventArgs
+		{
+			public PageSelectedEventArgs (int position) { Position = position; }
+			public int Position { get; }
+		}
 	}
 
 	public static class ViewCompat

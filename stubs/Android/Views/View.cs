@@ -48,6 +48,8 @@ namespace Android.Views
 		public View FindViewById (int id) => Find (id);
 		public T FindViewById<T> (int id) where T : View => (T)Find (id);
 		internal virtual View Find (int id) => Id == id ? this : null;
+		/// <summary>A layout pass over the view tree (the activity runs one after it resumed).</summary>
+		internal virtual void Layout () { }
 	}
 
 	public class ViewGroup : View
@@ -62,6 +64,7 @@ namespace Android.Views
 		public void AddView (View child) { children.Add (child); child.Parent = this; }
 		public void RemoveView (View view) { children.Remove (view); view.Parent = null; }
 		public void RemoveAllViews () { foreach (var c in children) c.Parent = null; children.Clear (); }
+		internal override void Layout () { foreach (var c in children.ToList ()) c.Layout (); }
 
 		internal override View Find (int id)
 		{
