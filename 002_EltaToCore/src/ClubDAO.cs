@@ -45,9 +45,8 @@ namespace EltaTo.Core
 
         public static void RestoreClubs(List<Club> listClub, int comunidadID)
         {
-            // Deletes every club row, for all comunidades, not just comunidadID, so favourites
-            // elsewhere are lost too.
-            DatabaseConnector.Instance.GetConnection().DeleteAll<Club>();
+            // Replaces only comunidadID's rows, so favourite clubs of other comunidades stay.
+            foreach (var club in GetAll(comunidadID)) DatabaseConnector.Instance.GetConnection().Delete(club);
             DatabaseConnector.Instance.GetConnection().InsertAll(listClub);
         }      
 

@@ -117,12 +117,11 @@ namespace EltaTo.Core
                 return new List<MuroMsg>();
             }
             DataManager.Instance.MatchMessages = messages;
-            // Each calendar's entry for CurrentMatch gets the downloaded count; FirstOrDefault
-            // dereferences directly, so the match must be present in Calendario, CalendarioLocal
-            // and CalendarioVisitante, and CurrentMatch must be set.
-            DataManager.Instance.Calendario.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault().NumComents = messages.Count;
-            DataManager.Instance.CalendarioLocal.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault().NumComents = messages.Count;
-            DataManager.Instance.CalendarioVisitante.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault().NumComents = messages.Count;
+            // Each calendar's entry for CurrentMatch gets the downloaded count; a calendar without
+            // the match (Calendario after a team screen) is skipped. CurrentMatch must be set.
+            DataManager.Instance.Calendario.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault()?.NumComents = messages.Count;
+            DataManager.Instance.CalendarioLocal.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault()?.NumComents = messages.Count;
+            DataManager.Instance.CalendarioVisitante.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault()?.NumComents = messages.Count;
 
             MatchMessagesDidFinishDownloading(this, null);
             return messages;
@@ -147,11 +146,11 @@ namespace EltaTo.Core
 
             var messages = MatchInfoRequest.Instance.AddMatchMsgAsync(CurrentMatch.ComunidadPr, CurrentMatch.MatchId, Message);
             DataManager.Instance.MatchMessages = messages;
-            // Counts are incremented locally rather than recounted from the returned list; the
-            // match must exist in all three calendars.
-            DataManager.Instance.Calendario.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault().NumComents += 1;
-            DataManager.Instance.CalendarioLocal.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault().NumComents += 1;
-            DataManager.Instance.CalendarioVisitante.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault().NumComents += 1;
+            // Counts are incremented locally rather than recounted from the returned list, in each
+            // calendar that holds the match.
+            DataManager.Instance.Calendario.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault()?.NumComents += 1;
+            DataManager.Instance.CalendarioLocal.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault()?.NumComents += 1;
+            DataManager.Instance.CalendarioVisitante.Where(x => x.MatchId == CurrentMatch.MatchId).FirstOrDefault()?.NumComents += 1;
             
             MatchMessagesDidFinishDownloading(this, null);
 

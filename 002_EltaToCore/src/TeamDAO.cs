@@ -19,7 +19,7 @@ namespace EltaTo.Core
 
     public static void RemoveFav(Team team)
     {
-      DatabaseConnector.Instance.GetConnection().Delete(team);
+      foreach (var fav in GetFav().Where(x => x.IdEquipo == team.IdEquipo && x.ComunidadId == team.ComunidadId)) DatabaseConnector.Instance.GetConnection().Delete(fav);
     }
 
 		public static void RemoveFavFromClub (int clubId)

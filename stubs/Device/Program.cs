@@ -148,8 +148,14 @@ static class Program
 			var view = Find (Arg (1));
 			return () => view.PerformClick ();
 		case "item":
-			var list = Find<ListView> (Arg (1));
 			int n = int.Parse (Arg (2));
+			if (Find (Arg (1)) is ViewGroup table && !(table is ListView)) { // a table's TableRows, in order
+				var rows = new List<View> ();
+				Walk (table, 0, (v, d) => { if (v is TableRow) rows.Add (v); return d; });
+				var row = n >= 0 && n < rows.Count ? rows [n] : throw new ArgumentException ("no row " + n + " in " + Arg (1));
+				return () => row.PerformClick ();
+			}
+			var list = Find<ListView> (Arg (1));
 			if (list.Adapter == null || n < 0 || n >= list.Adapter.Count)
 				throw new ArgumentException ("no row " + n + " in " + Arg (1));
 			return () => list.PerformItemClick (list.Adapter.GetView (n, null, list), n, list.Adapter.GetItemId (n));

@@ -642,11 +642,11 @@ namespace EltaTo.Droid
         }
 
         /// <summary>
-        /// Tapping a heading row opens the first match of that date, because heading rows hold that
-        /// match.
+        /// A heading row holds the first match of its date; tapping it opens nothing.
         /// </summary>
         public override void OnListItemClick(ListView l, View v, int position, long id)
         {
+            if (ListAdapter.GetItemViewType(position) != 0) return; // a date header is not a match
             var matchclicked = ListAdapter[position];
             Intent intent = new Intent(EltaToApp.GetCurrentActivity(), typeof(MatchActivity));
             // CurrentMatch is set and the detail fetch is started before the activity launches, so
@@ -689,11 +689,12 @@ namespace EltaTo.Droid
         }
 
         /// <summary>
-        /// Heading rows resolve to the first match of their date here too. CurrentMatch is set
+        /// Heading rows open nothing here too. CurrentMatch is set
         /// before StartActivity.
         /// </summary>
         public override void OnListItemClick(ListView l, View v, int position, long id)
         {
+            if (ListAdapter.GetItemViewType(position) != 0) return; // a date header is not a match
             var matchclicked = ListAdapter[position];
             Intent intent = new Intent(EltaToApp.GetCurrentActivity(), typeof(MatchActivity));
             MatchManager.Instance.CurrentMatch = matchclicked;

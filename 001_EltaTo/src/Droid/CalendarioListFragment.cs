@@ -49,6 +49,7 @@ namespace EltaTo.Droid
 		public override void OnListItemClick (ListView l, View v, int position, long id)
 		{
 			
+			if (ListAdapter.GetItemViewType (position) != 0) return; // a date header is not a match
 			Match clickedItem = ListAdapter [position];
 			Intent i = new Intent (EltaToApp.GetCurrentActivity (), typeof(MatchActivity));
 			// CurrentMatch is set and the match-info request started before MatchActivity opens.

@@ -63,6 +63,7 @@ namespace EltaTo.Droid
 
 		void HandleItemClick (object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
 		{						
+			if (ListAdapter.GetItemViewType (e.Position) != 0) return; // a group header is not a category
 			Category clickedItem = ListAdapter [e.Position];
 			var activity = (MainActivity)EltaToApp.GetCurrentActivity ();
 			

@@ -154,8 +154,8 @@ namespace EltaTo.Droid
 		}
 
 		/// <summary>
-		/// The flag flips first and SetFav saves it straight away, before either dialog gets an
-		/// answer. Cancelling the remove dialog does not undo it.
+		/// The flag flips first; a follow is saved straight away, before the teams dialog gets an
+		/// answer, and an unfollow waits for the remove dialog, whose "Cancelar" keeps the club.
 		/// </summary>
 		void ToggleFav(){
 			fav = !fav;						
@@ -171,7 +171,7 @@ namespace EltaTo.Droid
 			// rebuilds the menu from the fav flag anyway.
 			favIV.SetIcon (Resource.Drawable.ic_action_important);
 
-			ClubManager.Instance.SetFav (clubId, currentPr, fav);
+			if (fav) ClubManager.Instance.SetFav (clubId, currentPr, fav);
 			InvalidateOptionsMenu ();
 		}
 
@@ -238,6 +238,8 @@ namespace EltaTo.Droid
 		}
 		void CancelRemoveClicked(object sender, DialogClickEventArgs e)
 		{			
+			fav = true;
+			InvalidateOptionsMenu ();
 		}
 
 		void HandleClubInfoDidFinishDownloading (object sender, EventArgs e)

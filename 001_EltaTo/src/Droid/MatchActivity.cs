@@ -36,6 +36,7 @@ namespace EltaTo.Droid
 		public static int currentPr, currentId;
 		
 		public static string EscLocal,EscVisitante;
+		Match match; // this screen's match: another match screen opened from its calendars replaces the global current one
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -52,6 +53,7 @@ namespace EltaTo.Droid
 			currentPr = Intent.GetIntExtra ("pr", 0);
 			EscLocal = Intent.GetStringExtra ("escLocal");
 			EscVisitante = Intent.GetStringExtra ("escVisitante");
+			match = MatchManager.Instance.CurrentMatch;
 
 			// The banner ad is added only when the current community's ComunidadPr is 1.
 			if(ComunidadesManager.Instance.CurrentComunidad.ComunidadPr==1){
@@ -108,6 +110,10 @@ namespace EltaTo.Droid
 			// a paused screen and repeat resumes never double-subscribe.
 			MatchManager.Instance.MatchInfoDidFinishDownloading += HandleMatchInfoDidFinishDownloading;
 			MatchManager.Instance.MatchMessagesDidFinishDownloading += HandleMatchMessagesDidFinishDownloading;
+			if (MatchManager.Instance.CurrentMatch != match) { // back from another match: make this one current again
+				MatchManager.Instance.CurrentMatch = match;
+				MatchManager.Instance.GetMatchInfoAsync (match.ComunidadPr, match.MatchId);
+			}
 
 		}
 		

@@ -184,6 +184,9 @@ namespace EltaTo.Droid
 				ViewProperties.RLVictoria.SetBackgroundColor(Resources.GetColor(Resource.Color.eltato_white));
 				ViewProperties.RLEmpate.SetBackgroundColor(Resources.GetColor(Resource.Color.eltato_white));
 				ViewProperties.RLDerrota.SetBackgroundColor(Resources.GetColor(Resource.Color.eltato_white));
+				ViewProperties.RLVictoria.Click -= HandleVictoriaClick; // closed on match day, as on the MatchInfo tab
+				ViewProperties.RLEmpate.Click -= HandleEmpateClick;
+				ViewProperties.RLDerrota.Click -= HandleDerrotaClick;
 			}
 			else 
 			{

@@ -43,7 +43,7 @@ namespace EltaTo.Droid
 			ActionBar.SetDisplayHomeAsUpEnabled (true);
 			ActionBar.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.actionbar_beta_v3));
 
-			ActionBar.Title = Intent.GetStringExtra ("name");
+			ActionBar.Title = Intent.GetStringExtra ("name") ?? TeamManager.Instance.CurrentTeam.Name;
 			currentId = Intent.GetIntExtra ("id", 0);
 			currentPr = Intent.GetIntExtra ("pr", 0);
 
