@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.App fragments (Fragment, ListFragment, FragmentManager, FragmentTransaction): only the members the app calls or overrides.
+// Stands in for Mono.Android's Android.App fragments (Fragment, ListFragment, FragmentManager, FragmentTransaction), built on FragmentBase and FragmentTransactionBase, which the Support v4 ones share: only the members the app calls or overrides.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,42 +35,88 @@ namespace Android.App
 		}
 	}
 
-	public class Fragment : Java.Lang.Object, Android.App.IFragment
+	/// <summary>What a fragment of either kind is: the activity it is attached to, its view and its lifecycle, which
+	/// the activity (resume, pause, destroy), a transaction and a pager drive. TActivity is the kind's activity.</summary>
+	public class FragmentBase<TActivity> : Java.Lang.Object, IFragment where TActivity : Activity
 	{
 		/// <summary>The activity it is attached to, set when it is added; null before.</summary>
-		public Activity Activity { get; internal set; }
+		public TActivity Activity { get; internal set; }
 		public View View { get; internal set; }
 		public Bundle Arguments { get; set; }
-		public FragmentManager FragmentManager => Activity?.FragmentManager;
 		public Resources Resources => Context.AppResources;
 
 		public virtual void OnCreate (Bundle savedInstanceState) { }
 		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 		public virtual void OnViewCreated (View view, Bundle savedInstanceState) { }
 		public virtual void OnActivityCreated (Bundle savedInstanceState) { }
+		public virtual void OnStart () { }
+		public virtual void OnResume () { }
+		public virtual void OnPause () { }
+		public virtual void OnStop () { }
 		public virtual void OnDestroyView () { }
+		public virtual void OnDestroy () { }
 
 		public void StartActivity (Intent intent) => Activity.StartActivity (intent);
 
-		void Android.App.IFragment.Attach (Android.App.Activity activity, ViewGroup container)
+		bool created, hasView;
+
+		/// <summary>Added, or attached again by a pager (then its view is made again, without OnCreate).</summary>
+		void IFragment.Attach (Activity activity, ViewGroup container)
 		{
-			Activity = (Activity)activity;
-			OnCreate (null);
+			Activity = (TActivity)activity;
+			if (!created) {
+				created = true;
+				OnCreate (null);
+			}
+			hasView = true;
 			View = OnCreateView (Activity.LayoutInflater, container, null);
 			if (View != null) {
 				container.AddView (View);
 				OnViewCreated (View, null);
 			}
 			OnActivityCreated (null);
+			if (Activity.IsResumed)
+				((IFragment)this).Resumed (true);
 		}
 
-		void Android.App.IFragment.Detach ()
+		void IFragment.Resumed (bool resumed)
 		{
+			if (!hasView)
+				return;
+			if (resumed) {
+				OnStart ();
+				OnResume ();
+			} else {
+				OnPause ();
+				OnStop ();
+			}
+		}
+
+		/// <summary>A pager's detach: the view goes, the fragment stays with its activity.</summary>
+		internal void DestroyView ()
+		{
+			if (!hasView)
+				return;
+			if (Activity.IsResumed)
+				((IFragment)this).Resumed (false);
+			hasView = false;
 			OnDestroyView ();
 			View?.Parent?.RemoveView (View);
 			View = null;
+		}
+
+		void IFragment.Detach ()
+		{
+			DestroyView ();
+			created = false;
+			OnDestroy ();
 			Activity = null;
 		}
+	}
+
+	public class Fragment : FragmentBase<Activity>
+	{
+		public FragmentManager FragmentManager => Activity?.FragmentManager;
 	}
 
 	/// <summary>Shows its adapter in a ListView it makes itself; a tap on a row calls OnListItemClick.</summary>
@@ -106,23 +152,32 @@ namespace Android.App
 		public FragmentTransaction BeginTransaction () => new FragmentTransaction (this);
 	}
 
-	public class FragmentTransaction : Java.Lang.Object
+	/// <summary>What a transaction of either kind is: steps kept in order and run on Commit. TTransaction is the kind's
+	/// transaction (what Add, Replace and Remove give back), TFragment the kind's fragment.</summary>
+	public class FragmentTransactionBase<TTransaction, TFragment> : Java.Lang.Object
+		where TTransaction : FragmentTransactionBase<TTransaction, TFragment> where TFragment : class
 	{
-		readonly FragmentManager manager;
-		internal FragmentTransaction (FragmentManager manager) { this.manager = manager; }
+		readonly Activity activity;
+		internal FragmentTransactionBase (Activity activity) { this.activity = activity; }
 
 		/// <summary>The steps in order: "add", "replace" or "remove", the container view id (0 for remove) and the fragment.</summary>
-		public List<(string Op, int ContainerViewId, Fragment Fragment)> Operations { get; } = new List<(string, int, Fragment)> ();
+		public List<(string Op, int ContainerViewId, TFragment Fragment)> Operations { get; } = new List<(string, int, TFragment)> ();
 
-		public FragmentTransaction Add (int containerViewId, Fragment fragment) { Operations.Add (("add", containerViewId, fragment)); return this; }
-		public FragmentTransaction Replace (int containerViewId, Fragment fragment) { Operations.Add (("replace", containerViewId, fragment)); return this; }
-		public FragmentTransaction Remove (Fragment fragment) { Operations.Add (("remove", 0, fragment)); return this; }
+		public TTransaction Add (int containerViewId, TFragment fragment) => Step ("add", containerViewId, fragment);
+		public TTransaction Replace (int containerViewId, TFragment fragment) => Step ("replace", containerViewId, fragment);
+		public TTransaction Remove (TFragment fragment) => Step ("remove", 0, fragment);
+		TTransaction Step (string op, int containerViewId, TFragment fragment) { Operations.Add ((op, containerViewId, fragment)); return (TTransaction)this; }
 		/// <summary>The steps run in order on the UI queue.</summary>
 		public int Commit ()
 		{
-			Android.OS.UiThread.Post (() => Android.App.IFragment.Run (manager.Activity, Operations.Select (o => (o.Op, o.ContainerViewId, (Android.App.IFragment)o.Fragment))));
+			Android.OS.UiThread.Post (() => IFragment.Run (activity, Operations.Select (o => (o.Op, o.ContainerViewId, (IFragment)o.Fragment))));
 			return 0;
 		}
 		public int CommitAllowingStateLoss () => Commit ();
+	}
+
+	public class FragmentTransaction : FragmentTransactionBase<FragmentTransaction, Fragment>
+	{
+		internal FragmentTransaction (FragmentManager manager) : base (manager.Activity) { }
 	}
 }

@@ -1,8 +1,5 @@
-// Stands in for the Support v4 library's Android.Support.V4.App: fragments, FragmentActivity, FragmentPagerAdapter and ActionBarDrawerToggle; only the members the app calls or overrides.
+// Stands in for the Support v4 library's Android.Support.V4.App: fragments (on Android.App's FragmentBase and FragmentTransactionBase), FragmentActivity, FragmentPagerAdapter and ActionBarDrawerToggle; only the members the app calls or overrides.
 using System.Collections.Generic;
-using System.Linq;
-using Android.Content;
-using Android.Content.Res;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -11,82 +8,9 @@ namespace Android.Support.V4.App
 {
 	using View = Android.Views.View;
 
-	public class Fragment : Java.Lang.Object, Android.App.IFragment
+	public class Fragment : Android.App.FragmentBase<FragmentActivity>
 	{
-		/// <summary>The activity it is attached to, set when it is added; null before.</summary>
-		public FragmentActivity Activity { get; internal set; }
-		public View View { get; internal set; }
-		public Bundle Arguments { get; set; }
 		public FragmentManager FragmentManager => Activity?.SupportFragmentManager;
-		public Resources Resources => Context.AppResources;
-
-		public virtual void OnCreate (Bundle savedInstanceState) { }
-		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
-		public virtual void OnViewCreated (View view, Bundle savedInstanceState) { }
-		public virtual void OnActivityCreated (Bundle savedInstanceState) { }
-		public virtual void OnStart () { }
-		public virtual void OnResume () { }
-		public virtual void OnPause () { }
-		public virtual void OnStop () { }
-		public virtual void OnDestroyView () { }
-		public virtual void OnDestroy () { }
-
-		public void StartActivity (Intent intent) => Activity.StartActivity (intent);
-
-		bool created, hasView;
-
-		/// <summary>Added, or attached again by a pager (then its view is made again, without OnCreate).</summary>
-		void Android.App.IFragment.Attach (Android.App.Activity activity, ViewGroup container)
-		{
-			Activity = (FragmentActivity)activity;
-			if (!created) {
-				created = true;
-				OnCreate (null);
-			}
-			hasView = true;
-			View = OnCreateView (Activity.LayoutInflater, container, null);
-			if (View != null) {
-				container.AddView (View);
-				OnViewCreated (View, null);
-			}
-			OnActivityCreated (null);
-			if (Activity.IsResumed)
-				((Android.App.IFragment)this).Resumed (true);
-		}
-
-		void Android.App.IFragment.Resumed (bool resumed)
-		{
-			if (!hasView)
-				return;
-			if (resumed) {
-				OnStart ();
-				OnResume ();
-			} else {
-				OnPause ();
-				OnStop ();
-			}
-		}
-
-		/// <summary>A pager's detach: the view goes, the fragment stays with its activity.</summary>
-		internal void DestroyView ()
-		{
-			if (!hasView)
-				return;
-			if (Activity.IsResumed)
-				((Android.App.IFragment)this).Resumed (false);
-			hasView = false;
-			OnDestroyView ();
-			View?.Parent?.RemoveView (View);
-			View = null;
-		}
-
-		void Android.App.IFragment.Detach ()
-		{
-			DestroyView ();
-			created = false;
-			OnDestroy ();
-			Activity = null;
-		}
 	}
 
 	/// <summary>Shows its adapter in a ListView it makes itself; a tap on a row calls OnListItemClick.</summary>
@@ -122,24 +46,9 @@ namespace Android.Support.V4.App
 		public FragmentTransaction BeginTransaction () => new FragmentTransaction (this);
 	}
 
-	public class FragmentTransaction : Java.Lang.Object
+	public class FragmentTransaction : Android.App.FragmentTransactionBase<FragmentTransaction, Fragment>
 	{
-		readonly FragmentManager manager;
-		internal FragmentTransaction (FragmentManager manager) { this.manager = manager; }
-
-		/// <summary>The steps in order: "add", "replace" or "remove", the container view id (0 for remove) and the fragment.</summary>
-		public List<(string Op, int ContainerViewId, Fragment Fragment)> Operations { get; } = new List<(string, int, Fragment)> ();
-
-		public FragmentTransaction Add (int containerViewId, Fragment fragment) { Operations.Add (("add", containerViewId, fragment)); return this; }
-		public FragmentTransaction Replace (int containerViewId, Fragment fragment) { Operations.Add (("replace", containerViewId, fragment)); return this; }
-		public FragmentTransaction Remove (Fragment fragment) { Operations.Add (("remove", 0, fragment)); return this; }
-		/// <summary>The steps run in order on the UI queue.</summary>
-		public int Commit ()
-		{
-			Android.OS.UiThread.Post (() => Android.App.IFragment.Run (manager.Activity, Operations.Select (o => (o.Op, o.ContainerViewId, (Android.App.IFragment)o.Fragment))));
-			return 0;
-		}
-		public int CommitAllowingStateLoss () => Commit ();
+		internal FragmentTransaction (FragmentManager manager) : base (manager.Activity) { }
 	}
 
 	public class FragmentActivity : Android.App.Activity
