@@ -195,7 +195,7 @@ static class Program
 				throw new ArgumentException ("no button " + Arg (1));
 			return () => {
 				dialog.Dismiss ();
-				button.Value.Handler?.Invoke (dialog, new DialogClickEventArgs ((int)button.Key));
+				button.Value.Handler?.Invoke (dialog, new DialogClickEventArgs ());
 			};
 		case "back":
 			return () => {

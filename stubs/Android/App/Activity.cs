@@ -17,14 +17,11 @@ namespace Android.App
 	{
 		Canceled = 0,
 		Ok = -1,
-		FirstUser = 1,
 	}
 
 	public enum ActionBarNavigationMode
 	{
 		Standard = 0,
-		List = 1,
-		Tabs = 2,
 	}
 
 	[AttributeUsage (AttributeTargets.Class)]
@@ -111,12 +108,10 @@ namespace Android.App
 		public MenuInflater MenuInflater => menuInflater ??= new MenuInflater (this);
 
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
-		protected virtual void OnStart () { }
 		protected virtual void OnPostCreate (Bundle savedInstanceState) { }
 		protected virtual void OnRestoreInstanceState (Bundle savedInstanceState) { }
 		protected virtual void OnResume () { }
 		protected virtual void OnPause () { }
-		protected virtual void OnDestroy () { }
 		protected virtual void OnActivityResult (int requestCode, Result resultCode, Intent data) { }
 		public virtual void OnConfigurationChanged (Configuration newConfig) { }
 		public virtual bool OnCreateOptionsMenu (IMenu menu) => true;
@@ -179,7 +174,6 @@ namespace Android.App
 			activity.requestCode = requestCode;
 			Stack.Add (activity);
 			activity.OnCreate (null);
-			activity.OnStart ();
 			activity.OnPostCreate (null);
 			activity.Resume ();
 		});
@@ -200,14 +194,10 @@ namespace Android.App
 				return;
 			resumed = true;
 			OnResume ();
-			foreach (var f in Fragments.ToList ())
-				f.Fragment.Resumed (true);
 			if (Menu == null)
 				CreateMenu ();
 			UiThread.Post (() => { if (Stack.Contains (this)) ContentView?.Layout (); });
 		}
-
-		internal bool IsResumed => resumed;
 
 		void CreateMenu ()
 		{
@@ -221,8 +211,6 @@ namespace Android.App
 			if (!resumed)
 				return;
 			resumed = false;
-			foreach (var f in Fragments.ToList ())
-				f.Fragment.Resumed (false);
 			OnPause ();
 		}
 
@@ -234,7 +222,6 @@ namespace Android.App
 			foreach (var f in Fragments.ToList ())
 				f.Fragment.Detach ();
 			Fragments.Clear ();
-			OnDestroy ();
 		}
 	}
 }

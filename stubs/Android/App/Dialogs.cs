@@ -31,7 +31,6 @@ namespace Android.App
 	/// <summary>Keeps its title, message, buttons and multi-choice items; the device shows it and presses them.</summary>
 	public class AlertDialog : Dialog
 	{
-		public Context Context { get; private set; }
 		public string Title { get; private set; }
 		public string Message { get; private set; }
 		public Dictionary<DialogButtonType, (string Text, EventHandler<DialogClickEventArgs> Handler)> Buttons { get; } = new Dictionary<DialogButtonType, (string, EventHandler<DialogClickEventArgs>)> ();
@@ -43,7 +42,7 @@ namespace Android.App
 		{
 			readonly AlertDialog dialog = new AlertDialog ();
 
-			public Builder (Context context) { dialog.Context = context; }
+			public Builder (Context context) { }
 
 			public Builder SetTitle (string title) { dialog.Title = title; return this; }
 			public Builder SetMessage (string message) { dialog.Message = message; return this; }
@@ -85,7 +84,6 @@ namespace Android.App
 	[Flags]
 	public enum PendingIntentFlags
 	{
-		None = 0,
 	}
 
 	public class PendingIntent : Java.Lang.Object
@@ -97,10 +95,8 @@ namespace Android.App
 
 	public class Notification : Java.Lang.Object
 	{
-		public Notification (int icon, string tickerText) { Icon = icon; TickerText = tickerText; }
+		public Notification (int icon, string tickerText) { }
 
-		public int Icon { get; }
-		public string TickerText { get; }
 		public NotificationFlags Flags { get; set; }
 		public NotificationDefaults Defaults { get; set; }
 		public string ContentTitle { get; private set; }

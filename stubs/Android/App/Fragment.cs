@@ -15,8 +15,6 @@ namespace Android.App
 	{
 		void Attach (Activity activity, ViewGroup container);
 		void Detach ();
-		/// <summary>The activity resumed (true) or paused (false).</summary>
-		void Resumed (bool resumed) { }
 
 		/// <summary>Replace takes out what the container holds; the view goes into the container the id finds in the activity.</summary>
 		static void Run (Activity activity, IEnumerable<(string Op, int Container, IFragment Fragment)> ops)
@@ -35,8 +33,8 @@ namespace Android.App
 		}
 	}
 
-	/// <summary>What a fragment of either kind is: the activity it is attached to, its view and its lifecycle, which
-	/// the activity (resume, pause, destroy), a transaction and a pager drive. TActivity is the kind's activity.</summary>
+	/// <summary>What a fragment of either kind is: the activity it is attached to, its view and the lifecycle calls the app
+	/// overrides, which a transaction, a pager and the activity's destroy drive. TActivity is the kind's activity.</summary>
 	public class FragmentBase<TActivity> : Java.Lang.Object, IFragment where TActivity : Activity
 	{
 		/// <summary>The activity it is attached to, set when it is added; null before.</summary>
@@ -49,12 +47,7 @@ namespace Android.App
 		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 		public virtual void OnViewCreated (View view, Bundle savedInstanceState) { }
 		public virtual void OnActivityCreated (Bundle savedInstanceState) { }
-		public virtual void OnStart () { }
-		public virtual void OnResume () { }
-		public virtual void OnPause () { }
-		public virtual void OnStop () { }
 		public virtual void OnDestroyView () { }
-		public virtual void OnDestroy () { }
 
 		public void StartActivity (Intent intent) => Activity.StartActivity (intent);
 
@@ -75,21 +68,6 @@ namespace Android.App
 				OnViewCreated (View, null);
 			}
 			OnActivityCreated (null);
-			if (Activity.IsResumed)
-				((IFragment)this).Resumed (true);
-		}
-
-		void IFragment.Resumed (bool resumed)
-		{
-			if (!hasView)
-				return;
-			if (resumed) {
-				OnStart ();
-				OnResume ();
-			} else {
-				OnPause ();
-				OnStop ();
-			}
 		}
 
 		/// <summary>A pager's detach: the view goes, the fragment stays with its activity.</summary>
@@ -97,8 +75,6 @@ namespace Android.App
 		{
 			if (!hasView)
 				return;
-			if (Activity.IsResumed)
-				((IFragment)this).Resumed (false);
 			hasView = false;
 			OnDestroyView ();
 			View?.Parent?.RemoveView (View);
@@ -109,14 +85,12 @@ namespace Android.App
 		{
 			DestroyView ();
 			created = false;
-			OnDestroy ();
 			Activity = null;
 		}
 	}
 
 	public class Fragment : FragmentBase<Activity>
 	{
-		public FragmentManager FragmentManager => Activity?.FragmentManager;
 	}
 
 	/// <summary>Shows its adapter in a ListView it makes itself; a tap on a row calls OnListItemClick.</summary>
@@ -140,7 +114,6 @@ namespace Android.App
 
 		public virtual void OnListItemClick (ListView l, View v, int position, long id) { }
 		public void SetEmptyText (string text) { EmptyText = text; if (ListView != null) ListView.EmptyText = text; }
-		public void SetSelection (int position) => ListView.SetSelection (position);
 	}
 
 	public class FragmentManager : Java.Lang.Object

@@ -66,7 +66,6 @@ namespace Android.Content
 		public Type Component { get; set; }
 		public ActivityFlags Flags { get; set; }
 		public string Type { get; private set; }
-		public string Package { get; private set; }
 		/// <summary>Null until an extra is put, as on Android.</summary>
 		public Bundle Extras { get; private set; }
 
@@ -81,7 +80,7 @@ namespace Android.Content
 
 		public Intent AddFlags (ActivityFlags flags) { Flags |= flags; return this; }
 		public Intent SetType (string type) { Type = type; return this; }
-		public Intent SetPackage (string packageName) { Package = packageName; return this; }
+		public Intent SetPackage (string packageName) => this;
 
 		public static Intent CreateChooser (Intent target, string title) => new Intent (ActionChooser).Put (ExtraIntent, target).Put (ExtraTitle, title);
 	}
@@ -103,8 +102,6 @@ namespace Android.Content
 
 	public class DialogClickEventArgs : EventArgs
 	{
-		public DialogClickEventArgs (int which) { Which = which; }
-		public int Which { get; }
 	}
 
 	public class DialogMultiChoiceClickEventArgs : EventArgs
@@ -129,15 +126,12 @@ namespace Android.Content.PM
 {
 	public enum ScreenOrientation
 	{
-		Unspecified = -1,
-		Landscape = 0,
 		Portrait = 1,
 	}
 
 	[Flags]
 	public enum PackageInfoFlags
 	{
-		None = 0,
 	}
 
 	public class ApplicationInfo : Java.Lang.Object

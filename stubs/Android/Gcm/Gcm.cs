@@ -13,16 +13,12 @@ namespace Gcm.Client
 		internal const string ActionRegistration = "com.google.android.c2dm.intent.REGISTRATION";
 		internal const string ActionReceive = "com.google.android.c2dm.intent.RECEIVE";
 
-		/// <summary>The sender ids of the last registration asked for.</summary>
-		public static string[] SenderIds { get; private set; }
-
 		public static void CheckDevice (Context context) { }
 		public static void CheckManifest (Context context) { }
 
 		/// <summary>GCM answers with a REGISTRATION broadcast carrying a new registration id.</summary>
 		public static void Register (Context context, params string[] senderIds)
 		{
-			SenderIds = senderIds;
 			var intent = new Intent (ActionRegistration);
 			intent.PutExtra ("registration_id", "APA91b" + Guid.NewGuid ().ToString ("N"));
 			Broadcast (intent);
@@ -39,9 +35,7 @@ namespace Gcm.Client
 
 	public abstract class GcmServiceBase : IntentService
 	{
-		protected GcmServiceBase (params string[] senderIds) { SenderIds = senderIds; }
-
-		public string[] SenderIds { get; }
+		protected GcmServiceBase (params string[] senderIds) { }
 
 		protected abstract void OnRegistered (Context context, string registrationId);
 		protected abstract void OnUnRegistered (Context context, string registrationId);

@@ -19,10 +19,9 @@ namespace Android.Graphics
 
 	public class Typeface : Java.Lang.Object
 	{
-		Typeface (bool bold) { IsBold = bold; }
-		public bool IsBold { get; }
-		public static Typeface Default { get; } = new Typeface (false);
-		public static Typeface DefaultBold { get; } = new Typeface (true);
+		Typeface () { }
+		public static Typeface Default { get; } = new Typeface ();
+		public static Typeface DefaultBold { get; } = new Typeface ();
 	}
 
 	/// <summary>Keeps its size and, when decoded, the encoded bytes it came from.</summary>
@@ -54,14 +53,12 @@ namespace Android.Graphics
 
 	public class Rect : Java.Lang.Object
 	{
-		public Rect (int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-		public int Left, Top, Right, Bottom;
+		public Rect (int left, int top, int right, int bottom) { }
 	}
 
 	public class RectF : Java.Lang.Object
 	{
-		public RectF (Rect r) { Left = r.Left; Top = r.Top; Right = r.Right; Bottom = r.Bottom; }
-		public float Left, Top, Right, Bottom;
+		public RectF (Rect r) { }
 	}
 
 	public class Xfermode : Java.Lang.Object { }
@@ -73,23 +70,20 @@ namespace Android.Graphics
 
 	public class PorterDuffXfermode : Xfermode
 	{
-		public PorterDuffXfermode (PorterDuff.Mode mode) { Mode = mode; }
-		public PorterDuff.Mode Mode { get; }
+		public PorterDuffXfermode (PorterDuff.Mode mode) { }
 	}
 
 	public class Paint : Java.Lang.Object
 	{
 		public bool AntiAlias { get; set; }
 		public Color Color { get; set; }
-		public Xfermode Xfermode { get; private set; }
-		public Xfermode SetXfermode (Xfermode xfermode) => Xfermode = xfermode;
+		public Xfermode SetXfermode (Xfermode xfermode) => xfermode;
 	}
 
 	/// <summary>Draws nothing: the stand-in bitmaps have no pixels.</summary>
 	public class Canvas : Java.Lang.Object
 	{
-		public Canvas (Bitmap bitmap) { Bitmap = bitmap; }
-		public Bitmap Bitmap { get; }
+		public Canvas (Bitmap bitmap) { }
 		public void DrawARGB (int a, int r, int g, int b) { }
 		public void DrawRoundRect (RectF rect, float rx, float ry, Paint paint) { }
 		public void DrawBitmap (Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
@@ -121,7 +115,6 @@ namespace Android.Graphics.Drawables
 
 	public class BitmapDrawable : Drawable
 	{
-		public BitmapDrawable (Bitmap bitmap) { Bitmap = bitmap; }
-		public Bitmap Bitmap { get; }
+		public BitmapDrawable (Bitmap bitmap) { }
 	}
 }

@@ -89,7 +89,6 @@ namespace Android.Runtime
 		}
 
 		public static IntPtr NewGlobalRef (IntPtr jobject) => NewRef (Deref (jobject));
-		public static void DeleteGlobalRef (IntPtr jobject) => refs.TryRemove (jobject, out _);
 		public static void DeleteLocalRef (IntPtr jobject) => refs.TryRemove (jobject, out _);
 
 		public static IntPtr NewString (string text) => NewRef (text);

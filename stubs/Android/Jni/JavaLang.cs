@@ -1,5 +1,6 @@
-// Stands in for Mono.Android's Java.Lang.Long, Integer, Boolean and Throwable. A Long, Integer or Boolean made here is a
-// boxed value on the Java side of the JNIEnv stand-in; a Throwable made here is its own Java-side object.
+// Stands in for Mono.Android's Java.Lang.Long, Integer, Boolean and Throwable. A Long made here is a boxed value on the
+// Java side of the JNIEnv stand-in; an Integer or Boolean only wraps one the Java side hands back; a Throwable made here
+// is its own Java-side object.
 using System;
 using Android.Runtime;
 
@@ -13,13 +14,11 @@ namespace Java.Lang
 
 	public sealed class Integer : Object
 	{
-		public Integer (int value) : base (JNIEnv.NewRef (value), JniHandleOwnership.TransferLocalRef) { }
 		internal Integer (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
 	}
 
 	public sealed class Boolean : Object
 	{
-		public Boolean (bool value) : base (JNIEnv.NewRef (value), JniHandleOwnership.TransferLocalRef) { }
 		internal Boolean (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
 	}
 

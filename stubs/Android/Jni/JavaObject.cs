@@ -20,7 +20,7 @@ namespace Android.Runtime
 
 namespace Java.Lang
 {
-	public class Object : IJavaObject, IDisposable
+	public class Object : IJavaObject
 	{
 		protected static IntPtr java_class_handle;
 		IntPtr handle;
@@ -38,7 +38,6 @@ namespace Java.Lang
 
 		public IntPtr Handle {
 			get { return handle != IntPtr.Zero ? handle : (handle = JNIEnv.NewPeer (this)); }
-			protected set { handle = value; }
 		}
 
 		// The Java class and managed type a binding calls non-virtually through when GetType () is a managed subclass.
@@ -58,17 +57,6 @@ namespace Java.Lang
 		public static T GetObject<T> (IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
 		{
 			return GetObject<T> (handle, transfer);
-		}
-
-		public void Dispose ()
-		{
-			Dispose (true);
-			JNIEnv.DeleteGlobalRef (handle);
-			handle = IntPtr.Zero;
-		}
-
-		protected virtual void Dispose (bool disposing)
-		{
 		}
 	}
 }

@@ -58,7 +58,6 @@ namespace Android.Util
 {
 	public enum ComplexUnitType
 	{
-		Px = 0,
 		Dip = 1,
 	}
 

@@ -23,17 +23,15 @@ namespace Android.Support.V4.App
 			set { adapter = value; if (ListView != null) ListView.Adapter = value; }
 		}
 		public ListView ListView { get; private set; }
-		public string EmptyText { get; private set; }
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var list = new ListView (inflater.Context) { Adapter = adapter, Id = Android.Resource.Id.List, EmptyText = EmptyText };
+			var list = new ListView (inflater.Context) { Adapter = adapter, Id = Android.Resource.Id.List };
 			list.ItemClick += (sender, e) => OnListItemClick (list, e.View, e.Position, e.Id);
 			return ListView = list;
 		}
 
 		public virtual void OnListItemClick (ListView l, View v, int position, long id) { }
-		public void SetEmptyText (string text) { EmptyText = text; if (ListView != null) ListView.EmptyText = text; }
 		public void SetSelection (int position) => ListView.SetSelection (position);
 	}
 
@@ -61,18 +59,17 @@ namespace Android.Support.V4.App
 	/// pager lets go keeps its fragment and loses only the view, which is made again when the page comes back.</summary>
 	public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter
 	{
-		readonly Dictionary<long, Fragment> made = new Dictionary<long, Fragment> ();
+		readonly Dictionary<int, Fragment> made = new Dictionary<int, Fragment> ();
 
 		protected FragmentPagerAdapter (FragmentManager fm) { FragmentManager = fm; }
 		public FragmentManager FragmentManager { get; }
 		public abstract Fragment GetItem (int position);
-		public virtual long GetItemId (int position) => position;
 
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
 		{
 			var activity = FragmentManager.Activity;
-			if (!made.TryGetValue (GetItemId (position), out var fragment) || fragment.Activity == null) {
-				made [GetItemId (position)] = fragment = GetItem (position);
+			if (!made.TryGetValue (position, out var fragment) || fragment.Activity == null) {
+				made [position] = fragment = GetItem (position);
 				activity.Fragments.Add ((container.Id, fragment));
 			}
 			((Android.App.IFragment)fragment).Attach (activity, container);
@@ -90,17 +87,8 @@ namespace Android.Support.V4.App
 
 		public ActionBarDrawerToggle (Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, int drawerImageRes, int openDrawerContentDescRes, int closeDrawerContentDescRes)
 		{
-			Activity = activity;
 			this.drawerLayout = drawerLayout;
-			DrawerImageRes = drawerImageRes;
-			OpenDrawerContentDescRes = openDrawerContentDescRes;
-			CloseDrawerContentDescRes = closeDrawerContentDescRes;
 		}
-
-		public Android.App.Activity Activity { get; }
-		public int DrawerImageRes { get; }
-		public int OpenDrawerContentDescRes { get; }
-		public int CloseDrawerContentDescRes { get; }
 
 		public virtual void OnDrawerOpened (View drawerView) { }
 		public virtual void OnDrawerClosed (View drawerView) { }

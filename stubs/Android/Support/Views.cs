@@ -16,8 +16,6 @@ namespace Android.Support.V4.View
 		public abstract Java.Lang.Object InstantiateItem (ViewGroup container, int position);
 		public abstract void DestroyItem (ViewGroup container, int position, Java.Lang.Object @object);
 		public abstract bool IsViewFromObject (View view, Java.Lang.Object @object);
-		public virtual void SetPrimaryItem (ViewGroup container, int position, Java.Lang.Object @object) { }
-		public virtual void FinishUpdate (ViewGroup container) { }
 	}
 
 	/// <summary>Holds the current page and OffscreenPageLimit pages on each side, made by the adapter from the first layout on
@@ -31,10 +29,9 @@ namespace Android.Support.V4.View
 
 		public ViewPager (Context context) : base (context) { }
 		public PagerAdapter Adapter { get => adapter; set { adapter = value; Populate (); } }
-		public int CurrentItem { get => current; set => SetCurrentItem (value, true); }
+		public int CurrentItem => current;
 		public int PageMargin { get; set; }
 		public int OffscreenPageLimit { get => limit; set { limit = Math.Max (1, value); Populate (); } }
-		public event EventHandler<PageSelectedEventArgs> PageSelected;
 		/// <summary>The view of the page on show.</summary>
 		internal View CurrentPage => items.TryGetValue (current, out var o) ? Children.FirstOrDefault (v => adapter.IsViewFromObject (v, o)) : null;
 
@@ -45,7 +42,6 @@ namespace Android.Support.V4.View
 				return;
 			current = item;
 			Populate ();
-			PageSelected?.Invoke (this, new PageSelectedEventArgs (item));
 		}
 
 		internal override void Layout ()
@@ -67,15 +63,6 @@ namespace Android.Support.V4.View
 			}
 			foreach (var p in wanted.Where (p => !items.ContainsKey (p)))
 				items [p] = adapter.InstantiateItem (this, p);
-			if (items.TryGetValue (current, out var primary))
-				adapter.SetPrimaryItem (this, current, primary);
-			adapter.FinishUpdate (this);
-		}
-
-		public class PageSelectedEventArgs : EventArgs
-		{
-			public PageSelectedEventArgs (int position) { Position = position; }
-			public int Position { get; }
 		}
 	}
 
@@ -98,10 +85,9 @@ namespace Android.Support.V4.Widget
 
 		public DrawerLayout (Context context) : base (context) { }
 
-		public int ShadowResId { get; private set; }
 		internal View Drawer => ChildCount > 1 ? GetChildAt (ChildCount - 1) : null;
 
-		public void SetDrawerShadow (int resId, int gravity) => ShadowResId = resId;
+		public void SetDrawerShadow (int resId, int gravity) { }
 		public void SetDrawerListener (IDrawerListener listener) => this.listener = listener;
 		public bool IsDrawerOpen (View drawerView) => drawerView != null && openDrawer == drawerView;
 

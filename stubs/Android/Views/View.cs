@@ -26,9 +26,8 @@ namespace Android.Views
 	{
 		public const int NoId = -1;
 
-		public View (Context context) { Context = context; }
+		public View (Context context) { }
 
-		public Context Context { get; }
 		public int Id { get; set; } = NoId;
 		public ViewStates Visibility { get; set; }
 		public Java.Lang.Object Tag { get; set; }
@@ -80,9 +79,7 @@ namespace Android.Views
 
 		public class LayoutParams : Java.Lang.Object
 		{
-			public LayoutParams (int width, int height) { Width = width; Height = height; }
-			public int Width { get; set; }
-			public int Height { get; set; }
+			public LayoutParams (int width, int height) { }
 		}
 	}
 

@@ -11,8 +11,6 @@ namespace Android.Widget
 		int Count { get; }
 		long GetItemId (int position);
 		View GetView (int position, View convertView, ViewGroup parent);
-		int GetItemViewType (int position);
-		int ViewTypeCount { get; }
 	}
 
 	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
@@ -65,14 +63,13 @@ namespace Android.Widget
 
 		public bool PerformItemClick (View view, int position, long id)
 		{
-			ItemClick?.Invoke (this, new ItemClickEventArgs (this, view, position, id));
+			ItemClick?.Invoke (this, new ItemClickEventArgs (view, position, id));
 			return ItemClick != null;
 		}
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs (AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; }
+			public ItemClickEventArgs (View view, int position, long id) { View = view; Position = position; Id = id; }
 			public View View { get; }
 			public int Position { get; }
 			public long Id { get; }
@@ -86,16 +83,9 @@ namespace Android.Widget
 		public IListAdapter Adapter { get; set; }
 		/// <summary>What a list fragment shows while its list has no rows.</summary>
 		internal string EmptyText { get; set; }
-		public int CheckedItemPosition { get; private set; } = -1;
 		public int SelectedItemPosition { get; private set; } = -1;
 
-		public void SetItemChecked (int position, bool value)
-		{
-			if (value)
-				CheckedItemPosition = position;
-			else if (CheckedItemPosition == position)
-				CheckedItemPosition = -1;
-		}
+		public void SetItemChecked (int position, bool value) { }
 
 		public void SetSelection (int position) => SelectedItemPosition = position;
 	}

@@ -12,8 +12,7 @@ namespace Android.Widget
 		public TextView (Context context) : base (context) { }
 		public string Text { get; set; } = "";
 		public Typeface Typeface { get; set; }
-		public Color TextColor { get; private set; }
-		public void SetTextColor (Color color) => TextColor = color;
+		public void SetTextColor (Color color) { }
 	}
 
 	public class EditText : TextView { public EditText (Context context) : base (context) { } }
@@ -70,13 +69,11 @@ namespace Android.Widget
 
 	public class Toast : Java.Lang.Object
 	{
-		Toast (Context context, string text, ToastLength duration) { Context = context; Text = text; Duration = duration; }
+		Toast (string text) { Text = text; }
 
-		public Context Context { get; }
 		public string Text { get; }
-		public ToastLength Duration { get; }
 
-		public static Toast MakeText (Context context, string text, ToastLength duration) => new Toast (context, text, duration);
+		public static Toast MakeText (Context context, string text, ToastLength duration) => new Toast (text);
 		/// <summary>Toasts shown since the screen was last drawn.</summary>
 		internal static readonly System.Collections.Generic.List<Toast> Shown = new System.Collections.Generic.List<Toast> ();
 		public void Show () { lock (Shown) Shown.Add (this); }
