@@ -45,7 +45,7 @@ namespace EltaTo.Droid
 			}
 
 			load.ContinueWith (t => {
-				if (t.IsFaulted) {
+				if (!t.IsCompletedSuccessfully) {
 					Task<Drawable> current;
 					lock (loads) {
 						if (loads.TryGetValue (url, out current) && current == t)
