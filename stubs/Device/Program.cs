@@ -173,7 +173,7 @@ static class Program
 		case "menu":
 			if (top == null || Activity.OtherApp != null)
 				throw new ArgumentException ("no menu on screen");
-			IMenuItem item = Arg (1) == "home" && (top.ActionBar.DisplayHomeAsUpEnabled || top.ActionBar.HomeButtonEnabled)
+			IMenuItem item = Arg (1) == "home" && HasHome (top)
 				? new Android.Views.MenuItem { ItemId = Android.Resource.Id.Home }
 				: top.Menu?.Items.FirstOrDefault (i => i.ItemId == Id (Arg (1))) ?? throw new ArgumentException ("no menu item " + Arg (1));
 			return () => top.OnOptionsItemSelected (item);
@@ -229,6 +229,9 @@ static class Program
 		}
 		throw new ArgumentException ("unknown command: " + words [0]);
 	}
+
+	/// <summary>The action bar shows the home button, which "menu home" presses.</summary>
+	static bool HasHome (Activity activity) => activity.ActionBar.DisplayHomeAsUpEnabled || activity.ActionBar.HomeButtonEnabled;
 
 	static int Id (string name) =>
 		int.TryParse (name, out int n) ? n
@@ -286,7 +289,7 @@ static class Program
 		else {
 			o.Append ("=== " + top.GetType ().Name + " \"" + (top.ActionBar.Title ?? top.Title) + "\"");
 			o.AppendLine (top.ActionBar.Background is Drawable bar ? " bar " + Image (bar) : "");
-			var menu = (top.ActionBar.DisplayHomeAsUpEnabled || top.ActionBar.HomeButtonEnabled ? new [] { "home" } : new string [0])
+			var menu = (HasHome (top) ? new [] { "home" } : new string [0])
 				.Concat (top.Menu?.Items.Select (i => "[" + Res.NameOf (i.ItemId) + "] \"" + i.Title + "\"" + (i.Icon != 0 ? " " + Res.NameOf (i.Icon) : "")) ?? new string [0]);
 			if (menu.Any ())
 				o.AppendLine ("menu: " + string.Join (", ", menu));
@@ -324,11 +327,17 @@ static class Program
 		int count = list.Adapter?.Count ?? 0;
 		if (count == 0 && list.EmptyText != null)
 			o.Append (' ', 2 * depth).AppendLine ("(empty) \"" + list.EmptyText + "\"");
-		for (int i = 0; i < count; i++) {
-			var parts = new List<string> ();
-			Walk (list.Adapter.GetView (i, null, list), 0, (v, d) => { if (Describe (v) is string s) parts.Add (s); return d; });
-			o.Append (' ', 2 * depth).AppendLine ("#" + i + " " + string.Join (" ", parts));
-		}
+		for (int i = 0; i < count; i++)
+			o.Append (' ', 2 * depth).AppendLine ("#" + i + " " + Line (new [] { list.Adapter.GetView (i, null, list) }));
+	}
+
+	/// <summary>What the visible views in these trees show, on one line (a list row, a table row's cells).</summary>
+	static string Line (IEnumerable<View> roots)
+	{
+		var parts = new List<string> ();
+		foreach (var root in roots)
+			Walk (root, 0, (v, d) => { if (Describe (v) is string s) parts.Add (s); return d; });
+		return string.Join (" ", parts);
 	}
 
 	/// <summary>"[id] Type "text"" for a view that has an id or something to show; null for the rest.</summary>
@@ -338,10 +347,7 @@ static class Program
 		var type = v.GetType ().Name;
 		switch (v) {
 		case TableRow row:
-			var cells = new List<string> ();
-			foreach (var child in row.Children)
-				Walk (child, 0, (c, d) => { if (Describe (c) is string s) cells.Add (s); return d; });
-			return id + type + ": " + string.Join (" ", cells);
+			return id + type + ": " + Line (row.Children);
 		case CompoundButton box:
 			return id + type + " \"" + box.Text + "\" " + (box.Checked ? "[x]" : "[ ]");
 		case TextView text:

@@ -45,7 +45,7 @@ namespace Android.Content.Res
 
 		/// <summary>"type/name" of a resource id, or null.</summary>
 		internal string KeyOf (int id) => names.TryGetValue (id, out var n) ? n : null;
-		internal string NameOf (int id) => KeyOf (id)?.Substring (KeyOf (id).IndexOf ('/') + 1);
+		internal string NameOf (int id) => KeyOf (id) is string key ? key.Substring (key.IndexOf ('/') + 1) : null;
 		/// <summary>The XML file of a layout or menu id.</summary>
 		internal XElement Xml (int id) => KeyOf (id) is string key ? XDocument.Load (Path.Combine (folder, key + ".xml")).Root
 			: throw new NotFoundException (id);
