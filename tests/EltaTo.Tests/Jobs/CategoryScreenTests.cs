@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static EltaTo.Tests.Jobs.Phone;
 
 namespace EltaTo.Tests.Jobs
 {
@@ -7,7 +8,6 @@ namespace EltaTo.Tests.Jobs
     [Collection(PhoneCollection.Name)]
     public class CategoryScreenTests
     {
-        static readonly string[] Later = { "tap siguiente1", "tap siguiente2", "tap siguiente3", "tap tvLoginLaterLogin" };
         static readonly string[] OpenFirst = Later.Concat(new[] { "menu home", "item left_drawer 3", "item list 1" }).ToArray();
         const string Title = "=== CategoryActivity \"Segunda División B G1\"";
 
@@ -19,9 +19,6 @@ namespace EltaTo.Tests.Jobs
             _phone = phone;
             _data = phone.NewData();
         }
-
-        static string[] Rows(string screen) =>
-            screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("#")).Select(l => l.Substring(l.IndexOf(' ') + 1)).ToArray();
 
         // Job 13: title, the four tabs, the fixtures scrolled to Contador
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static EltaTo.Tests.Jobs.Phone;
 
 namespace EltaTo.Tests.Jobs
 {
@@ -7,7 +8,6 @@ namespace EltaTo.Tests.Jobs
     [Collection(PhoneCollection.Name)]
     public class ClubAndTeamScreenTests
     {
-        static readonly string[] Later = { "tap siguiente1", "tap siguiente2", "tap siguiente3", "tap tvLoginLaterLogin" };
         // Drawer entry 4, club row 3: Real Avilés Costa (Asturias); its Equipos table row 3 is its first team.
         static readonly string[] Club = Cmds(Later, "menu home", "item left_drawer 4", "item list 3");
         static readonly string[] Team = Cmds(Club, "tab 1", "item svCarrusel 3");
@@ -20,11 +20,6 @@ namespace EltaTo.Tests.Jobs
             _phone = phone;
             _data = phone.NewData();
         }
-
-        static string[] Cmds(params object[] parts) => parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
-
-        static string[] Rows(string screen) =>
-            screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("#")).Select(l => l.Substring(l.IndexOf(' ') + 1)).ToArray();
 
         /// <summary>The device's screens, one for each command (the start screen dropped).</summary>
         string[] Run(params object[] commands) => _phone.Run(_data, Cmds(commands)).Skip(1).ToArray();

@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static EltaTo.Tests.Jobs.Phone;
 
 namespace EltaTo.Tests.Jobs
 {
@@ -10,9 +11,8 @@ namespace EltaTo.Tests.Jobs
     [Collection(PhoneCollection.Name)]
     public class MatchScreenTests
     {
-        static readonly string[] Intro = { "tap siguiente1", "tap siguiente2", "tap siguiente3" };
         static readonly string[] Category = { "menu home", "item left_drawer 3", "item list 1" };
-        static readonly string[] Later = Intro.Concat(new[] { "tap tvLoginLaterLogin" }).Concat(Category).ToArray();
+        static readonly string[] Later = Cmds(Phone.Later, Category);
         const string Redirect = "web https://www.facebook.com/connect/login_success.html#access_token=TEST-ACCESS-TOKEN&expires_in=5183999";
 
         readonly Phone _phone;
@@ -23,8 +23,6 @@ namespace EltaTo.Tests.Jobs
             _phone = phone;
             _data = phone.NewData();
         }
-
-        static string[] Cmds(string[] start, params string[] more) => start.Concat(more).ToArray();
 
         static string[] SignedUp(string user, string category = "item list 1") => Cmds(Intro, "tap tvLoginEmailLogin", "type Username " + user, "type Email " + user + "@example.com",
             "type Password secreto", "type Passwordagain secreto", "check checkBoxTerms", "tap LoginBtn", "menu home", "item left_drawer 3", category);

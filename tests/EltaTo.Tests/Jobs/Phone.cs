@@ -19,6 +19,12 @@ namespace EltaTo.Tests.Jobs
         /// <summary>An address where nothing answers: the app then has only its local store.</summary>
         public const string NoService = "http://127.0.0.1:9/";
 
+        /// <summary>The intro's three pages, ending on the login screen.</summary>
+        public static readonly string[] Intro = { "tap siguiente1", "tap siguiente2", "tap siguiente3" };
+
+        /// <summary>The intro, then "later" on the login screen: the main screen, signed out.</summary>
+        public static readonly string[] Later = Cmds(Intro, "tap tvLoginLaterLogin");
+
         static readonly DirectoryInfo Output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
         readonly Process _server;
         readonly List<string> _log = new List<string>();
@@ -62,6 +68,13 @@ namespace EltaTo.Tests.Jobs
             Assert.True(device.ExitCode == 0, screens.Result + errors.Result);
             return screens.Result.Split("\n\n", StringSplitOptions.RemoveEmptyEntries).ToList();
         }
+
+        /// <summary>Commands and lists of commands, in order.</summary>
+        public static string[] Cmds(params object[] parts) => parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
+
+        /// <summary>The list rows of a screen, without their "#n " index.</summary>
+        public static string[] Rows(string screen) =>
+            screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("#")).Select(l => l.Substring(l.IndexOf(' ') + 1)).ToArray();
 
         /// <summary>The GCM registration id the app keeps in the data folder's store.</summary>
         public static string RegistrationId(string data)

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using static EltaTo.Tests.Jobs.Phone;
 
 namespace EltaTo.Tests.Jobs
 {
@@ -8,7 +9,6 @@ namespace EltaTo.Tests.Jobs
     [Collection(PhoneCollection.Name)]
     public class PushAndFacebookTests
     {
-        static readonly string[] ToLogin = { "tap siguiente1", "tap siguiente2", "tap siguiente3" };
         const string Redirect = "web https://www.facebook.com/connect/login_success.html#access_token=";
 
         readonly Phone _phone;
@@ -20,13 +20,11 @@ namespace EltaTo.Tests.Jobs
             _data = phone.NewData();
         }
 
-        static string[] Cmds(params string[] more) => ToLogin.Concat(more).ToArray();
-
         // Job 23: a push about the category on screen leaves it there; its notification opens the app
         [Fact]
         public void Push_ShowsANotification_ThatOpensTheApp()
         {
-            var s = _phone.Run(_data, Cmds("tap tvLoginLaterLogin", "menu home", "item left_drawer 3", "item list 1",
+            var s = _phone.Run(_data, Cmds(Later, "menu home", "item left_drawer 3", "item list 1",
                 "push title=Gol message=Final:_2-1 categoria=1 pr=0", "back", "notification"));
 
             Assert.StartsWith("> push", s[^3]);
@@ -41,7 +39,7 @@ namespace EltaTo.Tests.Jobs
         [Fact]
         public void FacebookSignIn_TellsTheServiceTheName_AndOpensTheMainScreen()
         {
-            var s = _phone.Run(_data, Cmds("tap btnLoginFBLogin", Redirect + "TEST-ACCESS-TOKEN&expires_in=5183999"));
+            var s = _phone.Run(_data, Cmds(Intro, "tap btnLoginFBLogin", Redirect + "TEST-ACCESS-TOKEN&expires_in=5183999"));
 
             Assert.Contains("=== FBWebViewAuthActivity", s[^2]);
             Assert.Contains("WebView https://www.facebook.com/dialog/oauth?client_id=YOUR_FACEBOOK_APP_ID&", s[^2]);
@@ -55,7 +53,7 @@ namespace EltaTo.Tests.Jobs
         [Fact]
         public void FacebookSignIn_CancelledOrFailed_ShowsTheFailureAlert()
         {
-            var s = _phone.Run(_data, Cmds("tap btnLoginFBLogin", "back", "dialog Ok", "tap btnLoginFBLogin", Redirect + "FORGED"));
+            var s = _phone.Run(_data, Cmds(Intro, "tap btnLoginFBLogin", "back", "dialog Ok", "tap btnLoginFBLogin", Redirect + "FORGED"));
 
             Assert.Contains("=== LoginActivity", s[^4]);
             Assert.Contains("dialog \"Failed to Log In\": User Cancelled", s[^4]);

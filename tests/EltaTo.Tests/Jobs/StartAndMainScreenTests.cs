@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static EltaTo.Tests.Jobs.Phone;
 
 namespace EltaTo.Tests.Jobs
 {
@@ -8,9 +9,6 @@ namespace EltaTo.Tests.Jobs
     [Collection(PhoneCollection.Name)]
     public class StartAndMainScreenTests
     {
-        static readonly string[] Intro = { "tap siguiente1", "tap siguiente2", "tap siguiente3" };
-        static readonly string[] Later = Cmds(Intro, "tap tvLoginLaterLogin");
-
         readonly Phone _phone;
         readonly string _data;
 
@@ -21,13 +19,6 @@ namespace EltaTo.Tests.Jobs
         }
 
         static string[] Drawer(int entry) => new[] { "menu home", "item left_drawer " + entry };
-
-        /// <summary>Commands and lists of commands, in order.</summary>
-        static string[] Cmds(params object[] parts) => parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
-
-        /// <summary>The list rows of a screen, without their "#n " index.</summary>
-        static string[] Rows(string screen) =>
-            screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("#")).Select(l => l.Substring(l.IndexOf(' ') + 1)).ToArray();
 
         // Job 1
         [Fact]
