@@ -238,6 +238,7 @@ namespace EltaTo.Droid
 			ViewProperties.RLVictoria.Click += HandleVictoriaClick;
 			ViewProperties.RLEmpate.Click += HandleEmpateClick;
 			ViewProperties.RLDerrota.Click += HandleDerrotaClick;
+			ViewProperties.TvCategoryName.Click += HandleCategoryClick;
 			// Subscribes to a singleton event; OnDestroyView must unsubscribe or the manager keeps
 			// this fragment alive and calls it after its view is gone.
 			MatchManager.Instance.MatchInfoDidSendPronostico += HandleMatchInfoDidSendPronostico;
@@ -254,8 +255,8 @@ namespace EltaTo.Droid
 		public override void OnDestroyView ()
 		{
 			base.OnDestroyView ();
-			// The last two removals detach handlers that the shown code never attaches; removing a
-			// handler that was never added has no effect.
+			// HandleNotificacionesClick is never attached; removing a handler that was never added
+			// has no effect.
 			MatchManager.Instance.MatchInfoDidSendPronostico -= HandleMatchInfoDidSendPronostico;
 			ViewProperties.RLVictoria.Click -= HandleVictoriaClick;
 			ViewProperties.RLEmpate.Click -= HandleEmpateClick;
@@ -282,6 +283,7 @@ namespace EltaTo.Droid
 			intent.PutExtra ("id", match.CategoriaId);
 			intent.PutExtra ("pr", match.ComunidadPr);
 			intent.PutExtra ("name", DataManager.Instance.CategoryName);
+			intent.PutExtra ("fav", CategoryManager.Instance.CurrentFavCategoryList.Exists (c => c.CategoriaId == match.CategoriaId && c.ComunidadId == match.ComunidadPr));
 			CategoryManager.Instance.GetCategoryInfoAsync (match.ComunidadPr, match.CategoriaId);
 			StartActivity (intent);
 		}

@@ -29,21 +29,26 @@ namespace EltaTo.Tests.Jobs
 
         string Sent(string script, int match) => "/" + script + ".php?registrationId=" + Phone.RegistrationId(_data) + "&&partido=" + match + "&&";
 
-        // Job 19: teams, score or time and date, category, previous position and goals; a vote shows the percentages and locks
+        // Job 19: teams, score or time and date, category, previous position and goals; a vote shows the percentages and locks;
+        // the category name opens that category, starred when followed
         [Fact]
         public void MatchInfo_ShowsTheMatch_AndAVoteShowsPercentagesThenLocks()
         {
-            var s = _phone.Run(_data, Cmds(Later, "item list 1", "back", "item list 10", "tap RLVictoria", "tap RLEmpate"));
+            var s = _phone.Run(_data, Cmds(Later, "menu action_fav", "item list 1", "back", "item list 10", "tap RLVictoria", "tap RLEmpate",
+                "tap TvCategoryName", "back"));
 
-            Assert.StartsWith("> item list 1\n=== MatchActivity \"\" bar bannerMatchResult", s[^5]);
-            Assert.Contains("[TvNameLocal] TextView \"Real Avilés Costa\"\n    [TvScore] TextView \"2 - 1\"\n    [TvMinute] TextView \"Finalizado\"", s[^5]);
-            Assert.DoesNotContain("RLPronostico", s[^5]);
-            Assert.Contains("[TvNameCategory] TextView \"Segunda División B G1\"", s[^3]);
-            Assert.Contains("[TvNameLocal] TextView \"CD Xixón Atlético\"\n    [TvScore] TextView \"17:00\"\n    [TvMinute] TextView \"LUNES ", s[^3]);
-            Assert.Contains("[TvPosLocal] TextView \"3º\"\n  [TvGFLocal] TextView \"GF: 3\"\n  [TvGCLocal] TextView \"GC: 4\"\n  [TvPosVisitante] TextView \"1º\"", s[^3]);
-            Assert.Contains("[TvPronVictoria] TextView \"\"", s[^3]);
-            Assert.Contains("[TvPronVictoria] TextView \"100 %\"", s[^2]);
-            Assert.Contains("[TvPronEmpate] TextView \"0 %\"", s[^1]);
+            Assert.StartsWith("> item list 1\n=== MatchActivity \"\" bar bannerMatchResult", s[^7]);
+            Assert.Contains("[TvNameLocal] TextView \"Real Avilés Costa\"\n    [TvScore] TextView \"2 - 1\"\n    [TvMinute] TextView \"Finalizado\"", s[^7]);
+            Assert.DoesNotContain("RLPronostico", s[^7]);
+            Assert.Contains("[TvNameCategory] TextView \"Segunda División B G1\"", s[^5]);
+            Assert.Contains("[TvNameLocal] TextView \"CD Xixón Atlético\"\n    [TvScore] TextView \"17:00\"\n    [TvMinute] TextView \"LUNES ", s[^5]);
+            Assert.Contains("[TvPosLocal] TextView \"3º\"\n  [TvGFLocal] TextView \"GF: 3\"\n  [TvGCLocal] TextView \"GC: 4\"\n  [TvPosVisitante] TextView \"1º\"", s[^5]);
+            Assert.Contains("[TvPronVictoria] TextView \"\"", s[^5]);
+            Assert.Contains("[TvPronVictoria] TextView \"100 %\"", s[^4]);
+            Assert.Contains("[TvPronEmpate] TextView \"0 %\"", s[^3]);
+            Assert.StartsWith("> tap TvCategoryName\n=== CategoryActivity \"Segunda División B G1\" bar cajonz\nmenu: home, [action_fav] \"Favorito\" ic_action_be_fav", s[^2]);
+            Assert.Contains("[visitante] TextView \"CD Mariña\"", s[^2]);
+            Assert.StartsWith("> back\n=== MatchActivity", s[^1]);
             Assert.Single(_phone.Requests(Sent("appAddPronostico", 107)));
         }
 
