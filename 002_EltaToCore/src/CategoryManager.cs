@@ -89,6 +89,10 @@ namespace EltaTo.Core
 			remove { _categoryFavListUpdated -= value; }
 		}
 
+		public bool IsFav(int catId, int comunidadId){
+			return CurrentFavCategoryList.Exists (c => c.CategoriaId == catId && c.ComunidadId == comunidadId);
+		}
+
 		public void SetFav(int catId, int comunidadId, bool fav){
 			
 			CategoryDAO.SetFav(catId, comunidadId, fav);

@@ -99,7 +99,7 @@ namespace EltaTo.Droid
 				intent.PutExtra("id", tr.Id);
 				intent.PutExtra("pr", Source[0].ComunidadId);
 				intent.PutExtra("name", DataManager.Instance.CategoryName);
-				intent.PutExtra("fav", CategoryManager.Instance.CurrentFavCategoryList.Exists(c => c.CategoriaId == tr.Id && c.ComunidadId == Source[0].ComunidadId));
+				intent.PutExtra("fav", CategoryManager.Instance.IsFav(tr.Id, Source[0].ComunidadId));
 
 				// Takes the comunidad from the first team, so every team in Source is expected to
 				// share it.

@@ -283,7 +283,7 @@ namespace EltaTo.Droid
 			intent.PutExtra ("id", match.CategoriaId);
 			intent.PutExtra ("pr", match.ComunidadPr);
 			intent.PutExtra ("name", DataManager.Instance.CategoryName);
-			intent.PutExtra ("fav", CategoryManager.Instance.CurrentFavCategoryList.Exists (c => c.CategoriaId == match.CategoriaId && c.ComunidadId == match.ComunidadPr));
+			intent.PutExtra ("fav", CategoryManager.Instance.IsFav (match.CategoriaId, match.ComunidadPr));
 			CategoryManager.Instance.GetCategoryInfoAsync (match.ComunidadPr, match.CategoriaId);
 			StartActivity (intent);
 		}

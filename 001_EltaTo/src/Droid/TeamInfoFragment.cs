@@ -246,7 +246,7 @@ namespace EltaTo.Droid
 			intent.PutExtra("id", teamInfo.CategoriaId);
 			intent.PutExtra("pr", teamInfo.CategoryPr);
 			intent.PutExtra("name", teamInfo.CategoryName);
-			intent.PutExtra("fav", CategoryManager.Instance.CurrentFavCategoryList.Exists(c => c.CategoriaId == teamInfo.CategoriaId && c.ComunidadId == teamInfo.CategoryPr));
+			intent.PutExtra("fav", CategoryManager.Instance.IsFav(teamInfo.CategoriaId, teamInfo.CategoryPr));
 
 			
 			StartActivity (intent);
