@@ -142,11 +142,11 @@ namespace EltaTo.Core
 				});
 			}
 
-			return nacionalListToReturn.Concat(listToReturn).ToList ();
+			return nacionalListToReturn.Concat(listToReturn ?? new List<Category> ()).ToList ();
 		}
 
 		private void CheckCategoryList(List<Category> categoryList, int ComunidadUid){
-			if (categoryList.Count > 0) {
+			if (categoryList != null && categoryList.Count > 0) {
 				if (ComunidadUid == 0) {
 					CheckCategories (categoryList, nacionalCategoryList, 0);
 				} else {
@@ -156,7 +156,7 @@ namespace EltaTo.Core
 		}
 
 		public void RestoreCategories(List<Category> categoryList, int ComunidadUid){
-			if (categoryList.Count > 0) {
+			if (categoryList != null && categoryList.Count > 0) {
 				if (ComunidadUid == 0) {
 					nacionalCategoryList = categoryList;
 				} else {

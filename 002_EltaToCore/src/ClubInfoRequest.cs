@@ -62,6 +62,7 @@ namespace EltaTo.Core
                 }
                 catch (Exception e)
                 {
+                    result.Success = false;
                     _isDownloadingClubInfo = false;
                 }
             }

@@ -86,7 +86,9 @@ namespace EltaTo.Core
 			Config config = FirstOrDefault ();
 			config.Username = profileName;
 			config.UserEmail = email;
-			config.UserPassword = password;
+			// Only a salted PBKDF2 hash of the password is kept, as "salt:hash" in Base64.
+			var salt = System.Security.Cryptography.RandomNumberGenerator.GetBytes (16);
+			config.UserPassword = Convert.ToBase64String (salt) + ":" + Convert.ToBase64String (System.Security.Cryptography.Rfc2898DeriveBytes.Pbkdf2 (password ?? "", salt, 100000, System.Security.Cryptography.HashAlgorithmName.SHA256, 32));
 			DatabaseConnector.Instance.GetConnection ().Update (config);
 		}
 

@@ -55,7 +55,7 @@ namespace EltaTo.Core
                     {
                         throw SQLiteException.New(Result.Error, "ERROR: DatabasePath not set!");
                     }
-                    _databaseConnection = new SQLiteConnection(SQLitePlatform, this._databasePath);
+                    if (_databaseConnection == null) _databaseConnection = new SQLiteConnection(SQLitePlatform, this._databasePath);
                 }
             }
         }

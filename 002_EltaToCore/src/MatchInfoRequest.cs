@@ -12,6 +12,8 @@ namespace EltaTo.Core
         private static readonly MatchInfoRequest _instance = new MatchInfoRequest();
 
         private volatile bool _isDownloadingMatchInfo;
+        // A post has its own flag, so a download under way does not drop it.
+        private volatile bool _isSendingMatchMsg;
 
         public static MatchInfoRequest Instance
         {
@@ -68,6 +70,7 @@ namespace EltaTo.Core
                     }
                     catch (System.Exception)
                     {
+                        resultado.Success = false;
                         _isDownloadingMatchInfo = false;
                     }
                 }
@@ -115,9 +118,9 @@ namespace EltaTo.Core
 
         public List<MuroMsg> AddMatchMsgAsync(int ComunidadParam, int MatchParam, String Message)
         {
-            if (!_isDownloadingMatchInfo)
+            if (!_isSendingMatchMsg)
             {
-                _isDownloadingMatchInfo = true;
+                _isSendingMatchMsg = true;
                 var urlToUse = EltaToApiUrls.AddMatchMsg;
                 urlToUse = urlToUse + "?registrationId=" + LoginManager.Instance.Config.RegistrationID + "&pr=" + ComunidadParam + "&partido=" + MatchParam + "&message=" + Uri.EscapeDataString(Message ?? "");
 
@@ -136,15 +139,15 @@ namespace EltaTo.Core
                             if (description != null)
                             {
                                 var data = JsonConvert.DeserializeObject<List<MuroMsg>>(description, new JsonConverter[] { new Newtonsoft.Json.Converters.IsoDateTimeConverter { DateTimeFormat = "yyyy-MM-dd HH:mm:ss" } });
-                                _isDownloadingMatchInfo = false;
+                                _isSendingMatchMsg = false;
                                 return data;
                             }
                         }
-                        _isDownloadingMatchInfo = false;
+                        _isSendingMatchMsg = false;
                     }
                     catch (System.Exception)
                     {
-                        _isDownloadingMatchInfo = false;
+                        _isSendingMatchMsg = false;
                     }
                 }
             }

@@ -44,11 +44,6 @@ namespace EltaTo.Core
             // the await yields its result.
             var res = await Task.Factory.StartNew(() => MatchInfoRequest.Instance.GetMatchInfoAsync(ComunidadParam, MatchParam));
 
-            // Comments load in the background and are not awaited, so they may arrive before or
-            // after the match info event.
-            var foo = Task.Factory.StartNew(() => GetMatchMessages(ComunidadParam, MatchParam));
-
-
             if (res.Success)
             {
                 DataManager.Instance.CalendarioLocal = res.calendarioLocal;
@@ -58,6 +53,9 @@ namespace EltaTo.Core
                 MatchInfoDidFinishDownloading(this, null);                
                
             }
+            // Comments load in the background once the calendars above are in place, and are not
+            // awaited.
+            var foo = Task.Factory.StartNew(() => GetMatchMessages(ComunidadParam, MatchParam));
         }
         public event EventHandler MatchInfoDidSendPronostico = (param0, param1) => { };
         public void SendPronostico(int ComunidadParam, int MatchParam, string Pronostico)

@@ -58,8 +58,8 @@ namespace EltaTo.Core
 
 						if (temp != null) {
 
-							// Set before deserializing; unlike the category request, the catch
-							// here leaves Success true if parsing throws.
+							// Set before deserializing; as in the category request, a parse failure
+							// jumps to the catch, which resets it to false.
 							result.Success = true;
 
 							AllTeamInfo teamResult =
@@ -74,6 +74,7 @@ namespace EltaTo.Core
 					}
 					_isDownloadingTeamInfo = false;
 				} catch (Exception) {
+					result.Success = false;
 					_isDownloadingTeamInfo = false;
 				}
 			}

@@ -50,7 +50,7 @@ namespace EltaTo.Core
          */
         public void SendUserEmailDetailsAsync(string profileName, string email, string password)
         {
-            var url = EltaToApiUrls.SendUserMailDetails + "?registrationId=" + LoginManager.Instance.Config.RegistrationID + "&&userName=" + Uri.EscapeDataString(profileName ?? "") + "&&email=" + Uri.EscapeDataString(email ?? "") + "&&password=" + Uri.EscapeDataString(password ?? "");
+            var url = EltaToApiUrls.SendUserMailDetails + "?registrationId=" + LoginManager.Instance.Config.RegistrationID + "&&userName=" + Uri.EscapeDataString(profileName ?? "") + "&&email=" + Uri.EscapeDataString(email ?? "");
 
             HttpResponseMessage response = null;
             using (HttpClient client = new HttpClient())
@@ -58,7 +58,8 @@ namespace EltaTo.Core
                 try
                 {
 
-                    response = client.GetAsync(url).Result;
+                    // The password travels in the request body, so no log of addresses holds it.
+                    response = client.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> { { "password", password ?? "" } })).Result;
                     response.EnsureSuccessStatusCode();
                     if (response.IsSuccessStatusCode)
                     {

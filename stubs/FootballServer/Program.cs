@@ -299,6 +299,11 @@ namespace EltaTo.FootballServer
 				string path = qm < 0 ? raw : raw.Substring (0, qm);
 				string script = path.Substring (path.LastIndexOf ('/') + 1);
 				var q = ParseQuery (qm < 0 ? "" : raw.Substring (qm + 1));
+				if (ctx.Request.HasEntityBody) // a form body (the sign-up's password) adds its fields; '+' is a space there
+				{
+					foreach (var field in ParseQuery (new StreamReader (ctx.Request.InputStream).ReadToEnd ().Replace ("+", "%20")))
+						q [field.Key] = field.Value;
+				}
 				object answer;
 				lock (Gate)
 				{
@@ -326,7 +331,7 @@ namespace EltaTo.FootballServer
 			}
 			if (log)
 			{
-				Console.Error.WriteLine (status + " " + raw);
+				Console.Error.WriteLine (status + " " + (ctx.Request.HttpMethod == "GET" ? "" : ctx.Request.HttpMethod + " ") + raw);
 			}
 			try
 			{

@@ -79,7 +79,7 @@ namespace EltaTo.Tests.Jobs
             Assert.Contains("[error] TextView \"" + message + "\"", screen);
         }
 
-        // Job 4 (slip S2: the good form never moved on)
+        // Job 4 (slip S2: the good form never moved on); the password goes in a POST body, and is kept only as a salted hash
         [Fact]
         public void EmailSignUp_GoodForm_SignsUpAtTheService_AndOpensTheMainScreen()
         {
@@ -87,7 +87,9 @@ namespace EltaTo.Tests.Jobs
                 "type Password secreto", "type Passwordagain secreto", "check checkBoxTerms", "tap LoginBtn")).Last();
 
             Assert.StartsWith("> tap LoginBtn\n=== MainActivity", screen);
-            Assert.Contains("&&userName=pepe12&&email=pepe%40example.com&&password=secreto", _phone.Requests("/appNewUserMailDetails.php?registrationId=" + Phone.RegistrationId(_data)).Single());
+            Assert.EndsWith("&&userName=pepe12&&email=pepe%40example.com", _phone.Requests("POST /appNewUserMailDetails.php?registrationId=" + Phone.RegistrationId(_data)).Single());
+            using (var db = new global::SQLite.SQLiteConnection(System.IO.Path.Combine(_data, "sqliteftk.db")))
+                Assert.Matches("^[A-Za-z0-9+/]{22}==:[A-Za-z0-9+/]{43}=$", db.ExecuteScalar<string>("select UserPassword from Config"));
             Assert.StartsWith("=== MainActivity", _phone.Run(_data).Single());
         }
 
@@ -132,7 +134,8 @@ namespace EltaTo.Tests.Jobs
             Assert.Equal(clubs, Rows(screens.Last()));
         }
 
-        // Job 11 and the region default: Asturias (pr 1, with the banner) until another region is chosen
+        // Job 11 and the region default: Asturias (pr 1, with the banner) until another region is chosen; with the service down,
+        // a region never fetched shows the stored national categories
         [Fact]
         public void ChooseRegion_RecoloursTheBar_AndTheCategoriesAndClubsFollow()
         {
@@ -151,6 +154,11 @@ namespace EltaTo.Tests.Jobs
             var again = _phone.Run(_data).Single();
             Assert.StartsWith("=== MainActivity \"EltaTo\" bar ab_bg_8", again);
             Assert.DoesNotContain("AdView", again);
+
+            var offline = _phone.NewData();
+            _phone.Run(offline, Cmds(Later, Drawer(3)));
+            Assert.Equal(new[] { "Segunda División B G1", "Primera Nacional Femenina G1" },
+                Rows(_phone.RunAt(Phone.NoService, offline, Cmds(Drawer(5), "tap 6")).Last()).Where(r => r.StartsWith("[tvText]")).Select(r => r.Split('"')[1]));
         }
 
         // Job 12 (slip S18: the same entry twice in a row did nothing the second time)
