@@ -205,6 +205,8 @@ namespace EltaTo.Droid
                     if (_source[position].Rlocal.Equals("") || _source[position].Rvisitante.Equals(""))
                     {
                         holder.Hour.Text = (_source[position].Hora);
+                        holder.Local.Typeface = Android.Graphics.Typeface.Default; // a recycled row may still show a winner
+                        holder.Visitante.Typeface = Android.Graphics.Typeface.Default;
                     }
                     else
                     {
@@ -498,6 +500,8 @@ namespace EltaTo.Droid
                     if (_source[position].Rlocal.Equals("") || _source[position].Rvisitante.Equals(""))
                     {
                         holder.Hour.Text = (_source[position].Hora);
+                        holder.Local.Typeface = Android.Graphics.Typeface.Default; // a recycled row may still show a winner
+                        holder.Visitante.Typeface = Android.Graphics.Typeface.Default;
                     }
                     else
                     {

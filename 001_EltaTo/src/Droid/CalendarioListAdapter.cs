@@ -187,10 +187,12 @@ namespace EltaTo.Droid
 					// replaces it, and int.Parse throws on scores that are not numeric.
 					if (_source [position].Rlocal.Equals ("") || _source [position].Rvisitante.Equals ("")) {
 						holder.Hour.Text = _source [position].Hora;
+						holder.Local.Typeface = Typeface.Default; // a recycled row may still show a winner
+						holder.Visitante.Typeface = Typeface.Default;
 					} else {
 						holder.Hour.Text = _source [position].Rlocal + " - " + _source [position].Rvisitante;
 						// The winner goes bold. Both Typefaces are set on every branch because
-						// views are recycled; on a draw both are plain.
+						// views are recycled; on a draw, or with no score, both are plain.
 						if (int.Parse (_source [position].Rlocal) > int.Parse (_source [position].Rvisitante))
 							holder.Local.Typeface = Typeface.DefaultBold;
 						else

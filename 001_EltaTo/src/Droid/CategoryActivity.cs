@@ -21,10 +21,9 @@ namespace EltaTo.Droid
 		ViewPager pager;
 		PagerSlidingTabStrip tabs;
 		/// <summary>
-		/// Static and shared by all instances; each OnCreate overwrites them, so the last opened
-		/// category wins.
+		/// This screen's category, from the intent; each screen keeps its own.
 		/// </summary>
-		public static int currentPr, currentId, catId;
+		public int currentPr, currentId, catId;
 		bool fav;
 		IMenuItem favIV;
 		
@@ -79,7 +78,7 @@ namespace EltaTo.Droid
 				adapter.CalendarioListFragment.ListAdapter.Source = DataManager.Instance.Calendario;
 				adapter.CategoryTableFragment.ListAdapter.Source = DataManager.Instance.Clasificacion;
 				adapter.CategoryEquiposFragment.ListAdapter.Source = DataManager.Instance.Equipos;
-				adapter.CategoryPorraPtsFragment.ListAdapter.Source = DataManager.Instance.PtsPorra;
+				if (adapter.CategoryPorraPtsFragment.ListAdapter != null) adapter.CategoryPorraPtsFragment.ListAdapter.Source = DataManager.Instance.PtsPorra;
 			}
 
 		}

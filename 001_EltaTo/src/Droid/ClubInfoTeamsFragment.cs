@@ -26,7 +26,7 @@ namespace EltaTo.Droid
 			set{
 				lock(_source){
 					_source = value;
-					// Builds the table only once per instance; later assignments replace the list
+					// Builds the table only once per view; later assignments replace the list
 					// but leave the rows already shown.
 					if(rlInfoTeams != null && init == false)
 					{
@@ -39,6 +39,7 @@ namespace EltaTo.Droid
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			rlInfoTeams = inflater.Inflate(Resource.Layout.clubInfoTeams, null);
+			init = false; // a new view gets its own table
 
 			// Uses the already downloaded team list when there is one; otherwise the table waits
 			// for Source to be set.

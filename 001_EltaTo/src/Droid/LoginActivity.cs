@@ -76,12 +76,12 @@ namespace EltaTo.Droid {
                         // The picture URL embeds the access token and is what SaveFacebookLogin
                         // stores along with the "name" field of the profile.
                         string url = string.Format("https://graph.facebook.com/{0}/picture?type={1}&access_token={2}", userId, "square", this.accessToken);
-                        BitmapFactory.DecodeStream(new Java.Net.URL(url).OpenStream());
+                        using (var picture = new Java.Net.URL(url).OpenStream()) BitmapFactory.DecodeStream(picture);
                         string name = (string)result["name"];
                         LoginManager.Instance.SaveFacebookLogin(name, url);
                         this.StartNextActivity();
                     } else
-                        this.RunOnUiThread(() => this.Alert("Failed to Log In", "Reason: " + error, false, delegate(Result res) {
+                        this.RunOnUiThread(() => this.Alert("Failed to Log In", "Reason: " + t.Exception.GetBaseException().Message, false, delegate(Result res) {
                         }));
                 });
                 break;

@@ -189,7 +189,7 @@ namespace EltaTo.Droid
 			// This event can arrive off the UI thread, so the adapter is updated through
 			// RunOnUiThread.
 			RunOnUiThread (() => {
-				CategoriesListFragment.ListAdapter.Source = EltaTo.Core.CategoryManager.Instance.AllCurrentCategoryList;
+				if (CategoriesListFragment.ListAdapter != null) CategoriesListFragment.ListAdapter.Source = EltaTo.Core.CategoryManager.Instance.AllCurrentCategoryList;
 			});
 		}
 		void HandleFavCategoryListUpdated (object sender, EventArgs e)
@@ -232,7 +232,7 @@ namespace EltaTo.Droid
 		void HandleCategoryListDidFinishDownloading (object sender, EventArgs e)
 		{
 			// An empty download leaves the previous list on screen.
-			if (CategoryListRequest.Instance.AllCategories.Count > 0) {
+			if (CategoryListRequest.Instance.AllCategories.Count > 0 && CategoriesListFragment.ListAdapter != null) {
 				RunOnUiThread (() => {
                     CategoriesListFragment.ListAdapter.Source = EltaTo.Core.CategoryManager.Instance.AllCurrentCategoryList;
 					CategoriesListFragment.ListAdapter.NotifyDataSetChanged ();

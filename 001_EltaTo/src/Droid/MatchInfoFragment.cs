@@ -222,6 +222,14 @@ namespace EltaTo.Droid
 			this.activity = activity;
 		}
 
+		/// <summary>
+		/// The empty constructor the system re-creates the fragment with; the hosting activity is
+		/// then taken in OnCreateView.
+		/// </summary>
+		public MatchInfoFragment ()
+		{
+		}
+
 		#region View lifecycle
 
 		public override void OnCreate (Bundle savedInstanceState)
@@ -234,6 +242,7 @@ namespace EltaTo.Droid
 			// Inflated with a null parent, so the layout's root layout parameters are not applied
 			// against the container.
 			var view = inflater.Inflate (Resource.Layout.FA_MatchInfoTab, null);
+			activity = activity ?? (MatchActivity)Activity;
 			ViewProperties = new MatchInfoFragmentViewProperties (view);
 			ViewProperties.RLVictoria.Click += HandleVictoriaClick;
 			ViewProperties.RLEmpate.Click += HandleEmpateClick;

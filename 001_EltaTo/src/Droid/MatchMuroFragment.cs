@@ -20,6 +20,7 @@ namespace EltaTo.Droid
 		private MatchMsgListFragment matchMsgListFragment;
 		private MatchMuroWriteFragment matchMuroBarFragment;
 		private MatchMuroLoginFragment matchMuroLoginFragment;
+		private bool barAdded;
 
 		public MatchMsgListFragment MatchMsgListFragment { get { return matchMsgListFragment; } }
 
@@ -47,7 +48,7 @@ namespace EltaTo.Droid
 
 			// A user counts as signed in when either a username or a Facebook profile name is
 			// present.
-			if (LoginManager.Instance.Config.Username != null || LoginManager.Instance.Config.FacebookProfileName != null)
+			if (barAdded = LoginManager.Instance.Config.Username != null || LoginManager.Instance.Config.FacebookProfileName != null)
 			{
 				trans.Add (Resource.Id.mainFrameLayout, matchMuroBarFragment);
 			}
@@ -64,9 +65,9 @@ namespace EltaTo.Droid
 			base.OnDestroyView ();
 			var trans = FragmentManager.BeginTransaction ();
 
-			// Login state is checked again here; if it changed while the view was showing, the
-			// fragment removed may not be the one that was added.
-			if (LoginManager.Instance.Config.Username != null || LoginManager.Instance.Config.FacebookProfileName != null)
+			// The fragment removed is the one OnCreateView added, even if the login state changed
+			// while the view was showing.
+			if (barAdded)
 			{
 				trans.Remove (matchMuroBarFragment);
 			}

@@ -36,6 +36,13 @@ namespace EltaTo.Droid
 
 		}
 
+		/// <summary>
+		/// The empty constructor the system re-creates the fragment with.
+		/// </summary>
+		public MatchPorraFragment ()
+		{
+		}
+
 		public override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);

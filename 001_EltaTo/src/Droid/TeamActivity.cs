@@ -103,9 +103,9 @@ namespace EltaTo.Droid
 			favIV = menu.FindItem(Resource.Id.m_refresh);
 			//Set fav image
 			if(fav)
-				favIV.SetIcon(Resource.Drawable.star_nofill);
-			else
 				favIV.SetIcon(Resource.Drawable.star_fill);
+			else
+				favIV.SetIcon(Resource.Drawable.star_nofill);
 
 			return base.OnCreateOptionsMenu(menu); 
 		}
@@ -133,9 +133,9 @@ namespace EltaTo.Droid
 
 			//Set fav image
 			if (fav)
-				favIV.SetIcon (Resource.Drawable.star_nofill);
-			else
 				favIV.SetIcon (Resource.Drawable.star_fill);
+			else
+				favIV.SetIcon (Resource.Drawable.star_nofill);
 
 			TeamManager.Instance.SetFav (fav);
 

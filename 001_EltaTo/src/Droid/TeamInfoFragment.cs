@@ -211,6 +211,14 @@ namespace EltaTo.Droid
 
 		}
 
+		/// <summary>
+		/// The empty constructor the system re-creates the fragment with; the hosting activity is
+		/// then taken in OnCreateView.
+		/// </summary>
+		public TeamInfoFragment()
+		{
+		}
+
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
@@ -222,6 +230,7 @@ namespace EltaTo.Droid
 		{
 			
 			View view = inflater.Inflate(Resource.Layout.frag_team_info, null);
+			activity = activity ?? (TeamActivity)Activity;
 
 			ViewProperties = new TeamInfoFragmentViewProperties(view);
 			ViewProperties.NotificacionesRL.Click +=HandleNotificacionesClick;
@@ -238,6 +247,7 @@ namespace EltaTo.Droid
 
 		private void HandleCategoryClick (object sender, EventArgs e)
 		{
+			if (teamInfo == null) return; // the team info has not arrived: no category to open yet
 			Intent intent=new Intent(EltaToApp.GetCurrentActivity(), typeof(CategoryActivity));
 
 			// The category download starts before CategoryActivity opens, so that screen can pick

@@ -89,11 +89,12 @@ namespace EltaTo.Tests.Jobs
             Assert.Equal(new[] { "[flFlagImage] FrameLayout ImageView asturias [tvClubName] TextView \"Real Avilés Costa\"" }, Rows(s[2]));
         }
 
-        // Job 17: the Equipo tab (name, category and flag; the category opens its screen), Calendario, Clasificación with the team's row highlighted
+        // Job 17: the Equipo tab (name, category and flag; the category opens its screen), Calendario, Clasificación with the team's row highlighted;
+        // with the service down a followed team's category opens nothing
         [Fact]
         public void Team_ShowsInfoFixturesAndStandings_AndOpensItsCategory()
         {
-            var s = Run(Team, "tab 1", "item list 0", "tab 2", "tab 0", "tap tvCategoryName");
+            var s = Run(Team, "tab 1", "item list 0", "tab 2", "tab 0", "tap tvCategoryName", "back", "menu m_refresh");
 
             Assert.StartsWith("> item svCarrusel 3\n=== TeamActivity \"Real Avilés Costa\"", s[8]);
             Assert.Contains("[tabs] PagerSlidingTabStrip: [0 Equipo] | 1 Calendario | 2 Clasificacion", s[8]);
@@ -107,6 +108,7 @@ namespace EltaTo.Tests.Jobs
             Assert.StartsWith("[txtPos] TextView \"1\" bg PromAsc1 [imgEscudo] ImageView [txtEquipo] TextView \"Real Avilés Costa\" bg PrimaryLight", Rows(s[11])[1]);
             Assert.DoesNotContain("PrimaryLight", Rows(s[11])[2]);
             Assert.StartsWith("> tap tvCategoryName\n=== CategoryActivity \"Segunda División B G1\"", s[13]);
+            Assert.StartsWith("> tap tvCategoryName\n=== TeamActivity \"Real Avilés Costa\"", _phone.RunAt(Phone.NoService, _data, "menu home", "item left_drawer 2", "item list 0", "tap tvCategoryName").Last());
         }
 
         // Job 18: the star follows and unfollows a team opened from a club, at the service and in drawer entry 2 (slip S11)
@@ -116,11 +118,11 @@ namespace EltaTo.Tests.Jobs
             var s = Run(Team, "menu m_refresh", "back", "back", "menu home", "item left_drawer 2", "menu home", "item left_drawer 4", "item list 3", "tab 1", "item svCarrusel 3",
                 "menu m_refresh", "back", "back", "menu home", "item left_drawer 2");
 
-            Assert.Contains("[m_refresh] \"Favorito\" star_fill", s[8]);
-            Assert.Contains("[m_refresh] \"Favorito\" star_nofill", s[9]);
+            Assert.Contains("[m_refresh] \"Favorito\" star_nofill", s[8]);
+            Assert.Contains("[m_refresh] \"Favorito\" star_fill", s[9]);
             Assert.Equal(new[] { "[country_flag] FrameLayout ImageView clubZone [txtName] TextView \"Real Avilés Costa\" [txtCategory] TextView \"Segunda División B G1\"" }, Rows(s[13]));
-            Assert.Contains("star_nofill", s[18]);
-            Assert.Contains("star_fill", s[19]);
+            Assert.Contains("star_fill", s[18]);
+            Assert.Contains("star_nofill", s[19]);
             Assert.Contains("(empty) \"Aún no tienes equipos favoritos.", s[23]);
             Assert.Single(_phone.Requests(Fav("FavTeam", 111, 0)));
             Assert.Single(_phone.Requests(Fav("FavTeam", 111, 0).Replace("Add", "Remove")));
