@@ -81,7 +81,7 @@ namespace EltaTo.Droid {
                         LoginManager.Instance.SaveFacebookLogin(name, url);
                         this.StartNextActivity();
                     } else
-                        this.RunOnUiThread(() => this.Alert("Failed to Log In", "Reason: " + t.Exception.GetBaseException().Message, false, delegate(Result res) {
+                        this.RunOnUiThread(() => this.Alert("Failed to Log In", "Reason: " + (error ?? t.Exception.GetBaseException().Message), false, delegate(Result res) {
                         }));
                 });
                 break;
