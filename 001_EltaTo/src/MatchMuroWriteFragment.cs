@@ -64,7 +64,7 @@ namespace EltaTo
 			// string is shown as an error and the typed text is kept.
 			if (ViewProperties.ETChat.Text.Length > 0)
 			{
-				string muroStatus = MatchManager.Instance.AddtMatchMessages (ViewProperties.ETChat.Text);
+				string muroStatus = MatchManager.Instance.AddMatchMessage (ViewProperties.ETChat.Text);
 				if (muroStatus != "")
 				{
 					ShowError (muroStatus);

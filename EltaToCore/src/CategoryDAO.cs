@@ -22,8 +22,8 @@ namespace EltaTo.Core
         /// </summary>
         public static Category Get(int categoryId, int comunidadID)
         {
-            TableQuery<Category> sortById = DatabaseConnector.Instance.GetConnection().Table<Category>().Where( x => x.CategoriaId == categoryId && x.ComunidadId == comunidadID );
-            return sortById.FirstOrDefault();
+            TableQuery<Category> query = DatabaseConnector.Instance.GetConnection().Table<Category>().Where( x => x.CategoriaId == categoryId && x.ComunidadId == comunidadID );
+            return query.FirstOrDefault();
         }
         
         /// <summary>
@@ -32,8 +32,8 @@ namespace EltaTo.Core
         public static List<Category> GetAll(int comunidadID)
         {
      
-            TableQuery<Category> sortById = DatabaseConnector.Instance.GetConnection().Table<Category>().Where( x => x.ComunidadId ==comunidadID ).OrderBy( x => x.Orden );
-            return sortById.ToList();
+            TableQuery<Category> query = DatabaseConnector.Instance.GetConnection().Table<Category>().Where( x => x.ComunidadId ==comunidadID ).OrderBy( x => x.Orden );
+            return query.ToList();
         }
         
         /// <summary>

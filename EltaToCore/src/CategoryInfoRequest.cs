@@ -26,10 +26,10 @@ namespace EltaTo.Core
 		private volatile bool _isDownloadingCategoryInfo;
 
 		/// <summary>
-		/// Despite the name this blocks on .Result; a call made while another download is running
-		/// returns at once with Success false and every list null.
+		/// Blocks on .Result; a call made while another download is running returns at once with
+		/// Success false and every list null.
 		/// </summary>
-		public CategoryResult GetCategoryInfoAsync (int ComunidadParam, int CategoriaParam)
+		public CategoryResult GetCategoryInfo (int ComunidadParam, int CategoriaParam)
 		{
 
 			CategoryResult result = new CategoryResult ();

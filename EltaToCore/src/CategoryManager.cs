@@ -215,7 +215,7 @@ namespace EltaTo.Core
 			DataManager.Instance.PtsPorra = new List<UserPoints> ();
 
 			CategoryInfoRequest.CategoryResult resultToReturn = await Task.Factory.StartNew<CategoryInfoRequest.CategoryResult>(() =>
-				CategoryInfoRequest.Instance.GetCategoryInfoAsync (ComunidadParam, CategoriaParam));
+				CategoryInfoRequest.Instance.GetCategoryInfo (ComunidadParam, CategoriaParam));
 
 			if (resultToReturn.Success) {
 				DataManager.Instance.Clasificacion = resultToReturn.clasificacion;

@@ -25,7 +25,7 @@ namespace EltaTo.Core
 
         public static ClubInfoRequest Instance => _instance;
 
-        public ClubResult DoGetClubInfoAsync(int ComunidadParam, int ClubParam)
+        public ClubResult GetClubInfo(int ComunidadParam, int ClubParam)
         {
             // Starts as the failed result and is returned unchanged on every path that does not
             // succeed.

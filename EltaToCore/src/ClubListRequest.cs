@@ -11,7 +11,7 @@ namespace EltaTo.Core
     /// </summary>
     public class ClubListRequest
     {
-        private volatile bool _isDownloadingCategoryList;
+        private volatile bool _isDownloadingClubList;
         private static readonly ClubListRequest _instance = new ClubListRequest();
 
         public static ClubListRequest Instance => _instance;
@@ -20,9 +20,9 @@ namespace EltaTo.Core
         {
             // The flag only blocks overlapping calls; a concurrent caller gets null rather than
             // waiting for the result.
-            if (!_isDownloadingCategoryList)
+            if (!_isDownloadingClubList)
             {
-                _isDownloadingCategoryList = true;
+                _isDownloadingClubList = true;
 
                 string url = EltaToApiUrls.ClubList;
                 HttpResponseMessage resultado = null;
@@ -34,20 +34,20 @@ namespace EltaTo.Core
                     resultado.EnsureSuccessStatusCode();
                     if (resultado.IsSuccessStatusCode)
                     {
-                        _isDownloadingCategoryList = false;
+                        _isDownloadingClubList = false;
                         var json = resultado.Content.ReadAsStringAsync().Result;
                         var list = JsonConvert.DeserializeObject<List<Club>>(json);
                         return list;
                     }
                     else
                     {
-                        _isDownloadingCategoryList = false;
+                        _isDownloadingClubList = false;
                     }
 
                 }
                 catch (Exception e)
                 {
-                    _isDownloadingCategoryList = false;
+                    _isDownloadingClubList = false;
                 }
             }
             // Reached when busy or on any failure, so callers must handle null.

@@ -118,7 +118,7 @@ namespace EltaTo.Core
             // and no event is raised.
             DataManager.Instance.ClubInfo = null;
             DataManager.Instance.Equipos = new List<Team>();
-            ClubInfoRequest.ClubResult result = await Task<ClubInfoRequest.ClubResult>.Factory.StartNew(() => ClubInfoRequest.Instance.DoGetClubInfoAsync(ComunidadParam, ClubParam));
+            ClubInfoRequest.ClubResult result = await Task<ClubInfoRequest.ClubResult>.Factory.StartNew(() => ClubInfoRequest.Instance.GetClubInfo(ComunidadParam, ClubParam));
             if (result.Success)
             {
                 DataManager.Instance.ClubInfo = result.clubInfo;

@@ -81,14 +81,14 @@ namespace EltaTo.Core
 
 		public void SaveRegistrationId(string registrationId){
 			Task.Factory.StartNew (() => {
-				UserRequest.Instance.SendRegistrationIdAsync (registrationId);
+				UserRequest.Instance.SendRegistrationId (registrationId);
 			});
 			ConfigDAO.SaveRegistrationId (registrationId);
 		}
 
 		public void SaveFacebookLogin(string profileName, string profilePictureUrl){
 			Task.Factory.StartNew (() => {
-				UserRequest.Instance.SendUserDetailsAsync(profileName, profilePictureUrl);
+				UserRequest.Instance.SendUserDetails(profileName, profilePictureUrl);
 			});
 			ConfigDAO.SaveFacebookInfo (profileName, profilePictureUrl);
 			_config = ConfigDAO.FirstOrDefault ();
@@ -97,7 +97,7 @@ namespace EltaTo.Core
 
 		public void SaveEmailLogin(string profileName, string email, string password){
 			Task.Factory.StartNew (() => {
-				UserRequest.Instance.SendUserEmailDetailsAsync (profileName, email, password);
+				UserRequest.Instance.SendUserEmailDetails (profileName, email, password);
 			});
 			ConfigDAO.SaveUserEmailInfo (profileName, email, password);
 			_config = ConfigDAO.FirstOrDefault ();

@@ -32,7 +32,7 @@ namespace EltaTo.Core
             public int contador;
         }
 
-        public MatchResult GetMatchInfoAsync(int ComunidadParam, int MatchParam)
+        public MatchResult GetMatchInfo(int ComunidadParam, int MatchParam)
         {
             MatchResult resultado;
             resultado = new MatchResult() { Success = false, clasificacion = null, calendarioLocal = null, calendarioVisitante = null, contador = 0 };
@@ -77,7 +77,7 @@ namespace EltaTo.Core
             }
             return resultado;
         }
-        public List<MuroMsg> GetMatchMsgAsync(int ComunidadParam, int MatchParam)
+        public List<MuroMsg> GetMatchMsg(int ComunidadParam, int MatchParam)
         {
             if (!_isDownloadingMatchInfo)
             {
@@ -116,7 +116,7 @@ namespace EltaTo.Core
         }
 
 
-        public List<MuroMsg> AddMatchMsgAsync(int ComunidadParam, int MatchParam, String Message)
+        public List<MuroMsg> AddMatchMsg(int ComunidadParam, int MatchParam, String Message)
         {
             if (!_isSendingMatchMsg)
             {

@@ -42,7 +42,7 @@ namespace EltaTo.Core
 
             // StartNew over a method returning a result blocks a worker thread for the request;
             // the await yields its result.
-            var res = await Task.Factory.StartNew(() => MatchInfoRequest.Instance.GetMatchInfoAsync(ComunidadParam, MatchParam));
+            var res = await Task.Factory.StartNew(() => MatchInfoRequest.Instance.GetMatchInfo(ComunidadParam, MatchParam));
 
             if (res.Success)
             {
@@ -109,7 +109,7 @@ namespace EltaTo.Core
             // Cleared first; on a null answer the method returns a fresh empty list and leaves
             // this empty, without raising the event.
             DataManager.Instance.MatchMessages = new List<MuroMsg>();
-            var messages = MatchInfoRequest.Instance.GetMatchMsgAsync(ComunidadParam, MatchParam);
+            var messages = MatchInfoRequest.Instance.GetMatchMsg(ComunidadParam, MatchParam);
             if(messages == null)
             {
                 return new List<MuroMsg>();
@@ -129,7 +129,7 @@ namespace EltaTo.Core
         /// Returns an empty string on success or a user-facing message when the one-minute limit
         /// applies.
         /// </summary>
-        public string AddtMatchMessages(string Message)
+        public string AddMatchMessage(string Message)
         {
             string errorMessage = "";
             // Allows one comment per minute: e.g. last sent 10:00:30, now 10:01:10, so the limit
@@ -142,7 +142,7 @@ namespace EltaTo.Core
             // one-minute wait.
             LoginManager.Instance.UpdateSendChatTimestamp();
 
-            var messages = MatchInfoRequest.Instance.AddMatchMsgAsync(CurrentMatch.ComunidadPr, CurrentMatch.MatchId, Message);
+            var messages = MatchInfoRequest.Instance.AddMatchMsg(CurrentMatch.ComunidadPr, CurrentMatch.MatchId, Message);
             DataManager.Instance.MatchMessages = messages;
             // Counts are incremented locally rather than recounted from the returned list, in each
             // calendar that holds the match.

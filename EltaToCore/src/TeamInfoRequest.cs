@@ -26,9 +26,9 @@ namespace EltaTo.Core
 		private volatile bool _isDownloadingTeamInfo;
 
 		/// <summary>
-		/// Blocks the calling thread on .Result despite its name.
+		/// Blocks the calling thread on .Result.
 		/// </summary>
-		public TeamResult GetTeamInfoAsync (int ComunidadParam, int TeamParam)
+		public TeamResult GetTeamInfo (int ComunidadParam, int TeamParam)
 		{
 
 			TeamResult result = new TeamResult ();

@@ -58,7 +58,7 @@ namespace EltaTo.Core
             // previous team.
             DataManager.Instance.Contador = 0;
 
-            var res = await Task.Factory.StartNew(() => TeamInfoRequest.Instance.GetTeamInfoAsync(ComunidadParam, TeamParam));
+            var res = await Task.Factory.StartNew(() => TeamInfoRequest.Instance.GetTeamInfo(ComunidadParam, TeamParam));
 
             if (res.Success)
             {

@@ -21,7 +21,7 @@ namespace EltaTo.Core
         /**
          * Método que registra al usuario.
          */
-        public void SendRegistrationIdAsync(string RegistrationId)
+        public void SendRegistrationId(string RegistrationId)
         {
             var url = EltaToApiUrls.SendRegistrationId + "?registrationId=" + RegistrationId;
 
@@ -48,7 +48,7 @@ namespace EltaTo.Core
         /**
          * Método que manda los detalles de usuario.
          */
-        public void SendUserEmailDetailsAsync(string profileName, string email, string password)
+        public void SendUserEmailDetails(string profileName, string email, string password)
         {
             var url = EltaToApiUrls.SendUserMailDetails + "?registrationId=" + LoginManager.Instance.Config.RegistrationID + "&&userName=" + Uri.EscapeDataString(profileName ?? "") + "&&email=" + Uri.EscapeDataString(email ?? "");
 
@@ -72,7 +72,7 @@ namespace EltaTo.Core
                 }
             }
         }
-        public void SendUserDetailsAsync(string profileName, string profilePictureUrl)
+        public void SendUserDetails(string profileName, string profilePictureUrl)
         {
             var url = EltaToApiUrls.SendUserDetails + "?registrationId=" + LoginManager.Instance.Config.RegistrationID + "&&userName=" + Uri.EscapeDataString(profileName ?? "") + "&&userFotoUrl=" + Uri.EscapeDataString(profilePictureUrl ?? "");
 

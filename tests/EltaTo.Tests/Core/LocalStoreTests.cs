@@ -152,7 +152,7 @@ namespace EltaTo.Tests.Core
             LoginManager.Instance.UpdateSendChatTimestamp();
 
             Assert.InRange(ConfigDAO.FirstOrDefault().LastChatTimestamp, DateTime.Now.AddSeconds(-30), DateTime.Now);
-            Assert.Equal("Debe esperar 1 minuto para volver a enviar un mensaje", MatchManager.Instance.AddtMatchMessages("hola"));
+            Assert.Equal("Debe esperar 1 minuto para volver a enviar un mensaje", MatchManager.Instance.AddMatchMessage("hola"));
         }
     }
 }
