@@ -58,16 +58,16 @@ namespace EltaTo.Core
 					response.EnsureSuccessStatusCode ();
 
 					if (response.IsSuccessStatusCode) {
-						string temp = response.Content.ReadAsStringAsync ().Result;
+						string json = response.Content.ReadAsStringAsync ().Result;
 
 						// Success is set before parsing, but a parse failure jumps to the catch,
 						// which resets it to false.
-						if (temp != null) {
+						if (json != null) {
 
 							result.Success = true;
 
 							AllCategoryInfo categoryResult =
-								JsonConvert.DeserializeObject<AllCategoryInfo> (temp, 
+								JsonConvert.DeserializeObject<AllCategoryInfo> (json, 
 								new JsonConverter[] { new IsoDateTimeConverter { DateTimeFormat = "dd-MM-yyyy" }});
 
 							result.clasificacion = categoryResult.Clasificacion;

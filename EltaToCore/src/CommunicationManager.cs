@@ -24,7 +24,7 @@ namespace EltaTo.Core
         public async Task DoRequest(string Url)
         {
             HttpClient Http = new HttpClient(); 
-            var s =   await Http.GetStringAsync(Url);          
+            await Http.GetStringAsync(Url);
         }
 
     }

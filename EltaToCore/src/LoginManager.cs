@@ -50,7 +50,7 @@ namespace EltaTo.Core
 		}
 
 		public LoginManager() {
-			IsSignedIn = (Config == null) ? false : true;
+			IsSignedIn = Config != null;
 			IntroShown = (Config != null) && Config.IntroShown;
 			if (IsSignedIn) {
 				if (!(Config.Username == null && Config.FacebookProfileName == null && Config.LaterClicked3 == false)) {

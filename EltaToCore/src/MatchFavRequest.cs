@@ -32,11 +32,11 @@ namespace EltaTo.Core
 
 				HttpResponseMessage responseMessage = null;
 
-				HttpClient _httpClient = new HttpClient ();
+				HttpClient client = new HttpClient ();
 
 				try{
 					// Result blocks the calling thread until the response arrives.
-					responseMessage = _httpClient.GetAsync(url).Result; 
+					responseMessage = client.GetAsync(url).Result; 
 
 					// A non-success status throws here, so the catch returns Success false.
 					responseMessage.EnsureSuccessStatusCode();

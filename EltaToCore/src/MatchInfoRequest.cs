@@ -34,8 +34,7 @@ namespace EltaTo.Core
 
         public MatchResult GetMatchInfo(int ComunidadParam, int MatchParam)
         {
-            MatchResult resultado;
-            resultado = new MatchResult() { Success = false, clasificacion = null, calendarioLocal = null, calendarioVisitante = null, contador = 0 };
+            MatchResult resultado = new MatchResult() { Success = false, clasificacion = null, calendarioLocal = null, calendarioVisitante = null, contador = 0 };
             if (!_isDownloadingMatchInfo)
             {
                 _isDownloadingMatchInfo = true;

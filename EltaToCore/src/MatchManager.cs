@@ -29,7 +29,7 @@ namespace EltaTo.Core
         /// <summary>
         /// Events start with an empty handler so raising them never needs a null check.
         /// </summary>
-        public event EventHandler MatchInfoDidFinishDownloading = (param0, param1) => { };
+        public event EventHandler MatchInfoDidFinishDownloading = delegate { };
         public Match CurrentMatch { get; set; }
         public MatchPronosticos MatchPronosticosAnswer { get; set; }
         async public Task GetMatchInfoAsync(int ComunidadParam, int MatchParam)
@@ -55,9 +55,9 @@ namespace EltaTo.Core
             }
             // Comments load in the background once the calendars above are in place, and are not
             // awaited.
-            var foo = Task.Factory.StartNew(() => GetMatchMessages(ComunidadParam, MatchParam));
+            Task.Factory.StartNew(() => GetMatchMessages(ComunidadParam, MatchParam));
         }
-        public event EventHandler MatchInfoDidSendPronostico = (param0, param1) => { };
+        public event EventHandler MatchInfoDidSendPronostico = delegate { };
         public void SendPronostico(int ComunidadParam, int MatchParam, string Pronostico)
         {
             // RegistrationID identifies the device user sending the prediction.
@@ -65,12 +65,12 @@ namespace EltaTo.Core
             DataManager.Instance.MatchInfo.Pronostico = Pronostico;
             MatchInfoDidSendPronostico(this, null);
         }
-        public event EventHandler MatchInfoDidSendPorra = (param0, param1) => { };
+        public event EventHandler MatchInfoDidSendPorra = delegate { };
         public void SendPorra(int ComunidadParam, int MatchParam, int PorraLocal, int PorraVisitante)
         {
-            var temp = UserRequest.Instance.AddPorra(LoginManager.Instance.Config.RegistrationID, MatchParam, ComunidadParam, PorraLocal, PorraVisitante);
+            var answer = UserRequest.Instance.AddPorra(LoginManager.Instance.Config.RegistrationID, MatchParam, ComunidadParam, PorraLocal, PorraVisitante);
             // A null answer keeps the previous MatchPronosticosAnswer instead of clearing it.
-            MatchPronosticosAnswer = (temp == null) ? MatchPronosticosAnswer : temp;
+            MatchPronosticosAnswer = (answer == null) ? MatchPronosticosAnswer : answer;
 
             DataManager.Instance.MatchInfo.PorraLocal = PorraLocal;
             DataManager.Instance.MatchInfo.PorraVisitante = PorraVisitante;
@@ -80,7 +80,7 @@ namespace EltaTo.Core
             MatchInfoDidSendPronostico(this, null);
         }
 
-        public event EventHandler MatchFavDidFinishDownloading = (param0, param1) => { };
+        public event EventHandler MatchFavDidFinishDownloading = delegate { };
 
         async public Task GetMatchFav(string registrationId)
         {
@@ -101,8 +101,8 @@ namespace EltaTo.Core
             }
         }
 
-        public event EventHandler MatchMessagesDidFinishDownloading = (param0, param1) => { };
-        public event EventHandler MatchMessagesDidSendMessage = (param0, param1) => { };
+        public event EventHandler MatchMessagesDidFinishDownloading = delegate { };
+        public event EventHandler MatchMessagesDidSendMessage = delegate { };
 
         public List<MuroMsg> GetMatchMessages(int ComunidadParam, int MatchParam)
         {

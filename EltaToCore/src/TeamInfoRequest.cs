@@ -54,16 +54,16 @@ namespace EltaTo.Core
 					response.EnsureSuccessStatusCode ();
 
 					if (response.IsSuccessStatusCode) {
-						string temp = response.Content.ReadAsStringAsync ().Result;
+						string json = response.Content.ReadAsStringAsync ().Result;
 
-						if (temp != null) {
+						if (json != null) {
 
 							// Set before deserializing; as in the category request, a parse failure
 							// jumps to the catch, which resets it to false.
 							result.Success = true;
 
 							AllTeamInfo teamResult =
-								JsonConvert.DeserializeObject<AllTeamInfo> (temp, 
+								JsonConvert.DeserializeObject<AllTeamInfo> (json, 
 								new JsonConverter[] { new IsoDateTimeConverter { DateTimeFormat = "dd-MM-yyyy" }});
 
 							result.clasificacion = teamResult.Clasificacion;

@@ -23,7 +23,7 @@ namespace EltaTo.Core
             }
         }
 
-        public event EventHandler TeamInfoDidFinishDownloading = (param0, param1) => { };
+        public event EventHandler TeamInfoDidFinishDownloading = delegate { };
 
         private List<Team> currentFavTeamList;
         /// <summary>
@@ -37,8 +37,6 @@ namespace EltaTo.Core
                 if (currentFavTeamList == null)
                 {
                     currentFavTeamList = TeamDAO.GetFav();
-                    // The sorted copy is not stored; the cached list keeps TeamDAO's order.
-                    var valor = currentFavTeamList.OrderBy(x => x.ComunidadId).ToList();
                 }
 
                 return currentFavTeamList;
@@ -77,12 +75,7 @@ namespace EltaTo.Core
         /// </summary>
         public bool IsFav()
         {
-            int num = CurrentFavTeamList.Where(x =>x.IdEquipo == CurrentTeam.IdEquipo && x.ComunidadId == CurrentTeam.ComunidadId).ToList().Count;
-            if (num > 0)
-            {
-                return true;
-            }
-            return false;
+            return CurrentFavTeamList.Where(x =>x.IdEquipo == CurrentTeam.IdEquipo && x.ComunidadId == CurrentTeam.ComunidadId).ToList().Count > 0;
         }
 
         public void SetFav(bool fav)
@@ -132,7 +125,6 @@ namespace EltaTo.Core
         }
         public void RemoveFavFromClub()
         {
-            int i = 0;
             foreach (var team in DataManager.Instance.Equipos)
             {
 
@@ -144,8 +136,6 @@ namespace EltaTo.Core
                 }
 
                 TeamDAO.RemoveFavFromClub(team.ClubId);
-                
-                i++;
             }
             currentFavTeamList = TeamDAO.GetFav();
         }

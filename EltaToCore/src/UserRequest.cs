@@ -235,8 +235,7 @@ namespace EltaTo.Core
         }
         public MatchPronosticos AddPronostico(string RegistrationId, int partidoId, int comId, string pronostico)
         {
-            string url;
-            url = EltaToApiUrls.AddPronostico;
+            string url = EltaToApiUrls.AddPronostico;
 
             url = url + "?registrationId=" + RegistrationId + "&&partido=" + partidoId + "&&pr=" + comId + "&&pronostico=" + pronostico;
 
