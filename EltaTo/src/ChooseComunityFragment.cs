@@ -17,7 +17,7 @@ namespace EltaTo
 			set;
 		}
 
-		public override View OnCreateView (LayoutInflater p0, ViewGroup p1, Bundle p2)
+		public override View OnCreateView (LayoutInflater layoutInflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			LayoutInflater inflater = Application.Context.GetSystemService ("layout_inflater") as LayoutInflater;
 			ComunidadesLayout = new RelativeLayout (Application.Context);

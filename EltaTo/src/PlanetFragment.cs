@@ -9,11 +9,11 @@ namespace EltaTo
 		public static string ArgPlanetNumber = "planet_number";
 
 		/// <summary>
-		/// Inflated without attaching to p1; the fragment manager adds the view itself.
+		/// Inflated without attaching to container; the fragment manager adds the view itself.
 		/// </summary>
-		public override Android.Views.View OnCreateView (LayoutInflater p0, ViewGroup p1, Bundle p2)
+		public override Android.Views.View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			View rootView = p0.Inflate (EltaTo.Droid.Resource.Layout.calendar_layout, p1, false);
+			View rootView = inflater.Inflate (EltaTo.Droid.Resource.Layout.calendar_layout, container, false);
 			return rootView;
 		}
 	}

@@ -161,7 +161,7 @@ namespace EltaTo.Droid
                         holder.Campo = convertView.FindViewById<TextView>(Resource.Id.nextmatchCampo);
                         holder.Estado = convertView.FindViewById<TextView>(Resource.Id.nextmatchEstado);
                         holder.Minuto = convertView.FindViewById<TextView>(Resource.Id.nextmatchMinuto);
-                        holder.Joranda = convertView.FindViewById<TextView>(Resource.Id.matchJor);
+                        holder.Jornada = convertView.FindViewById<TextView>(Resource.Id.matchJor);
                         holder.MiddleLl = convertView.FindViewById<LinearLayout>(Resource.Id.nextMiddleLinearLayout);
                         holder.NumComents = convertView.FindViewById<TextView>(Resource.Id.chatNextTextView);
                         holder.ComentsTriangle = convertView.FindViewById<TextView>(Resource.Id.aupNextChatTextView);
@@ -242,7 +242,7 @@ namespace EltaTo.Droid
                         holder.Minuto.Text = _source[position].Minuto;
                     }
 
-                    holder.Joranda.Text = "Jornada " + _source[position].Jornada;
+                    holder.Jornada.Text = "Jornada " + _source[position].Jornada;
                     holder.NumComents.Text = _source[position].NumComents.ToString();
                     if (_source[position].NumComents > 0)
                     {
@@ -293,7 +293,7 @@ namespace EltaTo.Droid
             public TextView Campo;
             public TextView Estado;
             public TextView Minuto;
-            public TextView Joranda;
+            public TextView Jornada;
             public TextView HeaderText;
             public TextView NumComents;
             public TextView ComentsTriangle;
@@ -452,7 +452,7 @@ namespace EltaTo.Droid
                         holder.Campo = convertView.FindViewById<TextView>(Resource.Id.nextmatchCampo);
                         holder.Estado = convertView.FindViewById<TextView>(Resource.Id.nextmatchEstado);
                         holder.Minuto = convertView.FindViewById<TextView>(Resource.Id.nextmatchMinuto);
-                        holder.Joranda = convertView.FindViewById<TextView>(Resource.Id.matchJor);
+                        holder.Jornada = convertView.FindViewById<TextView>(Resource.Id.matchJor);
                         holder.MiddleLl = convertView.FindViewById<LinearLayout>(Resource.Id.nextMiddleLinearLayout);
                         holder.NumComents = convertView.FindViewById<TextView>(Resource.Id.chatNextTextView);
                         holder.ComentsTriangle = convertView.FindViewById<TextView>(Resource.Id.aupNextChatTextView);
@@ -542,7 +542,7 @@ namespace EltaTo.Droid
                         holder.Minuto.Text = _source[position].Minuto;
                     }
 
-                    holder.Joranda.Text = "Jornada " + _source[position].Jornada;
+                    holder.Jornada.Text = "Jornada " + _source[position].Jornada;
                     holder.NumComents.Text = _source[position].NumComents.ToString();
                     // Zero comments gets the empty bubble and the dark triangle colour. Any
                     // positive count gets the filled bubble.
@@ -600,7 +600,7 @@ namespace EltaTo.Droid
             public TextView Campo;
             public TextView Estado;
             public TextView Minuto;
-            public TextView Joranda;
+            public TextView Jornada;
             public TextView HeaderText;
             public TextView NumComents;
             public TextView ComentsTriangle;

@@ -150,7 +150,7 @@ namespace EltaTo.Droid
 						holder.Campo = convertView.FindViewById<TextView> (Resource.Id.campo);
 						holder.Estado = convertView.FindViewById<TextView> (Resource.Id.estado);
 						holder.Minuto = convertView.FindViewById<TextView> (Resource.Id.timeState);
-						holder.Joranda = convertView.FindViewById<TextView> (Resource.Id.jornada);	
+						holder.Jornada = convertView.FindViewById<TextView> (Resource.Id.jornada);	
 						holder.MiddleLl = convertView.FindViewById<LinearLayout> (Resource.Id.middleLayout);	
 						holder.NumComents = convertView.FindViewById<TextView> (Resource.Id.num_comments);	
 						holder.ComentsTriangle = convertView.FindViewById<TextView> (Resource.Id.triangle);	
@@ -217,7 +217,7 @@ namespace EltaTo.Droid
 						holder.Minuto.Text = _source [position].Minuto;
 					}
 
-					holder.Joranda.Text = "Jornada " + _source[position].Jornada;
+					holder.Jornada.Text = "Jornada " + _source[position].Jornada;
 
 					holder.NumComents.Text = _source [position].NumComents.ToString();
 					if (_source [position].NumComents > 0) {
@@ -258,7 +258,7 @@ namespace EltaTo.Droid
 		 
 		private class ViewHolder : Java.Lang.Object
 		{
-			public TextView Local, Visitante, Hour, Campo, Estado, Minuto, Joranda, HeaderText, NumComents, ComentsTriangle;
+			public TextView Local, Visitante, Hour, Campo, Estado, Minuto, Jornada, HeaderText, NumComents, ComentsTriangle;
 			public ImageView EscLocal, EscVisitante;
 			public LinearLayout MiddleLl;
 		}

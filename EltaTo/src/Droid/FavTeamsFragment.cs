@@ -52,6 +52,6 @@ namespace EltaTo.Droid
 			((MainActivity)EltaToApp.GetCurrentActivity()).StartTeamInfoActivity(team);
 		}
 
-		public event EventHandler<EventArgs> CategoryListItemClicked;
+		public event EventHandler<EventArgs> TeamListItemClicked;
 	}
 }

@@ -22,19 +22,19 @@ namespace EltaTo.Droid {
         protected override void OnCreate(Bundle bundle) {
             base.OnCreate(bundle);
             this.SetContentView(Resource.Layout.login);
-            Button button1 = FindViewById<Button>(Resource.Id.btnLoginFBLogin);
-            button1.Click += delegate {
+            Button fbLoginButton = FindViewById<Button>(Resource.Id.btnLoginFBLogin);
+            fbLoginButton.Click += delegate {
                 var auth = new Intent(this, typeof(FBWebViewAuthActivity));
                 auth.PutExtra("AppId", AppId);
                 auth.PutExtra("ExtendedPermissions", ExtendedPermissions);
                 this.StartActivityForResult(auth, 0);
             };
-            TextView tv1 = FindViewById<TextView>(Resource.Id.tvLoginEmailLogin);
-            tv1.Click += delegate {
+            TextView emailLoginText = FindViewById<TextView>(Resource.Id.tvLoginEmailLogin);
+            emailLoginText.Click += delegate {
                 StartLoginEmailActivity();
             };
-            TextView tv2 = FindViewById<TextView>(Resource.Id.tvLoginLaterLogin);
-            tv2.Click += delegate {
+            TextView laterText = FindViewById<TextView>(Resource.Id.tvLoginLaterLogin);
+            laterText.Click += delegate {
                 // The deferred choice is saved before leaving, so it is recorded even if the next
                 // screen never finishes loading.
                 LoginManager.Instance.SaveLaterClicked();

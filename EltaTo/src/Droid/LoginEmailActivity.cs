@@ -70,7 +70,7 @@ namespace EltaTo.Droid
 				error.Text = "Las contraseñas no coinciden";
 			}
 			// Comprobar si ha marcado las condiciones de uso
-			else if (!CheckLogin())
+			else if (!CheckTermsAccepted())
 			{
 				error.Text = "Es necesario aceptar las condiciones y términos de uso";
 			}
@@ -97,7 +97,7 @@ namespace EltaTo.Droid
 			}
 		}
 
-		bool CheckLogin()
+		bool CheckTermsAccepted()
 		{
 			return checkbox.Checked;			
 		}

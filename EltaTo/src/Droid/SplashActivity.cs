@@ -25,7 +25,7 @@ namespace EltaTo.Droid
 			public static Tracker tracker;
 			private static string DbName = "EltaTo.db";
 			static string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-			string f = System.IO.Path.Combine (path, DbName);
+			string dbPath = System.IO.Path.Combine (path, DbName);
 
 			protected override void OnCreate (global::Android.OS.Bundle bundle)
 			{
@@ -68,16 +68,16 @@ namespace EltaTo.Droid
 			
 			void StartLoginActivity ()
 			{
-				var mainIntent = new Intent (this, typeof(LoginActivity));
-				mainIntent.AddFlags (ActivityFlags.ClearTop | ActivityFlags.NewTask);
-				this.StartActivity (mainIntent);
+				var loginIntent = new Intent (this, typeof(LoginActivity));
+				loginIntent.AddFlags (ActivityFlags.ClearTop | ActivityFlags.NewTask);
+				this.StartActivity (loginIntent);
 			}
 			
 			void StartIntroActivity ()
 			{
-				var mainIntent = new Intent (this, typeof(IntroActivity));
-				mainIntent.AddFlags (ActivityFlags.ClearTop | ActivityFlags.NewTask);
-				this.StartActivity (mainIntent);
+				var introIntent = new Intent (this, typeof(IntroActivity));
+				introIntent.AddFlags (ActivityFlags.ClearTop | ActivityFlags.NewTask);
+				this.StartActivity (introIntent);
  			}
 		}
 }
