@@ -26,10 +26,7 @@ namespace EltaTo
 		public string DataDirectory
 		{
 			get{
-				PackageManager m = PackageManager;
-				string packageName = PackageName;
-				PackageInfo p  = m.GetPackageInfo (packageName, 0);
-				return p.ApplicationInfo.DataDir;
+				return PackageManager.GetPackageInfo (PackageName, 0).ApplicationInfo.DataDir;
 			}
 		}
 		public override void OnCreate ()

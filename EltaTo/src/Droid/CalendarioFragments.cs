@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EltaTo.Core;
 using System.Linq;
-using EltaTo.Droid.UI;
 using Android.Content;
 using Android.Graphics;
 using Android.Util;

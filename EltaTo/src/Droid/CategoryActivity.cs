@@ -68,7 +68,7 @@ namespace EltaTo.Droid
 			// Keeps one page on each side of the current one alive.
 			pager.OffscreenPageLimit = 1;
 
-			tabs.OnTabReselectedListener = (IOnTabReselectedListener)this;
+			tabs.OnTabReselectedListener = this;
 			
 			
 			// Fills the pages from data already in DataManager, but only when those adapters exist

@@ -13,9 +13,6 @@ namespace EltaTo.Droid
 		public static string GetDateString(DateTime dt)
 		{
 
-			DateTime limit = DateTime.Today;
-			limit.AddDays(-3);
-
 				
 				// Dates within three days either side of today show only the upper-cased weekday.
 				// Other dates add day/month/year with no leading zeros, e.g. "LUNES 5/3/…".

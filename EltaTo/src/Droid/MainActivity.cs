@@ -360,8 +360,6 @@ namespace EltaTo.Droid
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
-            var mydrawerOpen = _drawer.IsDrawerOpen(FindViewById(Resource.Id.left_drawer));
-
             return base.OnPrepareOptionsMenu(menu);
         }
         #endregion

@@ -338,7 +338,7 @@ namespace EltaTo.Droid
 			}
 
 			ViewProperties.TvCategoryName.Text = DataManager.Instance.CategoryName;
-			// A new flag view is built on every redraw; lines 342-343 clear the frame first so
+			// A new flag view is built on every redraw; the frame is cleared before it is added, so
 			// flags do not pile up.
 			ImageView countryFlag = new ImageView(Android.App.Application.Context);
 			// Community 0 uses the built-in europa drawable; any other value indexes FlagList and

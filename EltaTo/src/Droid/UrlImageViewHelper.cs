@@ -77,10 +77,3 @@ namespace EltaTo.Droid
 		}
 	}
 }
-
-namespace EltaTo.Droid.UI
-{
-	// Droid/CalendarioFragments.cs imports this namespace. The image helper it calls is
-	// UrlImageViewHelper above, kept in EltaTo.Droid beside IUrlImageViewCallback where every
-	// caller reaches it; nothing else of the app's belongs here.
-}
