@@ -85,13 +85,13 @@ namespace EltaTo.Droid
                     // mSeparatorCount stays 0 here, so startPos equals i. The check runs before
                     // any heading insert for the same i, so when a new date starts at i, position
                     // i becomes that date's heading and the list opens on the heading.
-                    startPos = (i) + mSeparatorCount;
+                    startPos = i + mSeparatorCount;
                     // SetSelection runs before NotifyDataSetChanged. Any exception it throws is
                     // swallowed, so a failed selection leaves the list at its current scroll
                     // position.
                     try
                     {
-                        listView.SetSelection((startPos));
+                        listView.SetSelection(startPos);
                     }
                     catch (Exception)
                     {
@@ -203,7 +203,7 @@ namespace EltaTo.Droid
                     // the time is shown.
                     if (_source[position].Rlocal.Equals("") || _source[position].Rvisitante.Equals(""))
                     {
-                        holder.Hour.Text = (_source[position].Hora);
+                        holder.Hour.Text = _source[position].Hora;
                         holder.Local.Typeface = Android.Graphics.Typeface.Default; // a recycled row may still show a winner
                         holder.Visitante.Typeface = Android.Graphics.Typeface.Default;
                     }
@@ -369,10 +369,10 @@ namespace EltaTo.Droid
                 // select the first match after yesterday so the list opens there
                 if ((DateTime.Compare(Source[i].Fecha, DateTime.Today.AddDays(-1)) > 0) && (startPos < 0))
                 {
-                    startPos = (i) + mSeparatorCount;
+                    startPos = i + mSeparatorCount;
                     try
                     {
-                        listView.SetSelection((startPos));
+                        listView.SetSelection(startPos);
                     }
                     catch (Exception)
                     {
@@ -498,7 +498,7 @@ namespace EltaTo.Droid
                     // row.
                     if (_source[position].Rlocal.Equals("") || _source[position].Rvisitante.Equals(""))
                     {
-                        holder.Hour.Text = (_source[position].Hora);
+                        holder.Hour.Text = _source[position].Hora;
                         holder.Local.Typeface = Android.Graphics.Typeface.Default; // a recycled row may still show a winner
                         holder.Visitante.Typeface = Android.Graphics.Typeface.Default;
                     }
